@@ -532,13 +532,16 @@ public class Form0 : System.Windows.Forms.Form
 
             //ContextMenuStripを表示する。
             MethodInfo menu = typeof(NotifyIcon).GetMethod("ShowContextMenu", BindingFlags.NonPublic | BindingFlags.Instance);
-            // GetMethod returns null if this non-public NotifyIcon method is absent, and Invoke
-            // then throws.
-            menu.Invoke(notifyIcon1, null);
+            // GetMethod returns null where NotifyIcon lacks this non-public method (Mono), which
+            // opens the attached menu itself on a right click.
+            if (menu != null)
+            {
+                menu.Invoke(notifyIcon1, null);
 
-            // The menu is attached only for the reflective call. Afterwards the icon has no menu
-            // of its own until the next right-click reattaches it.
-            notifyIcon1.ContextMenuStrip = null;
+                // The menu is attached only for the reflective call. Afterwards the icon has no menu
+                // of its own until the next right-click reattaches it.
+                notifyIcon1.ContextMenuStrip = null;
+            }
         } 
         else if (e.Button == MouseButtons.Left || mHistoryFlg)
         {

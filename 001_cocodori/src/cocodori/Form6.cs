@@ -62,9 +62,10 @@ namespace cocodori
 			return ( Form1.FormArray[5] != null ) && Form1.FormArray[5].Visible;
 		}
 
+		// 表示中の画面を元のサイズに戻して前面に出す（隠している画面は出さない）
 		public static void ReqActiveWindows( Form frm )
 		{
-			if( frm == null )
+			if( frm == null || !frm.Visible )
 			{
 				return;
 			}
@@ -72,7 +73,7 @@ namespace cocodori
 			{
 				frm.WindowState = FormWindowState.Normal;
 			}
-			frm.Show();
+			frm.BringToFront();
 			frm.Activate();
 		}
 
