@@ -86,6 +86,11 @@ namespace tests
 		public static string AllText(Control c)
 		{
 			string s = c.Text;
+			// Mono's message box keeps its text in a field of its own and paints it
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+			{
+				if (f.FieldType == typeof(string) && f.DeclaringType == c.GetType()) s += "\n" + f.GetValue(c);
+			}
 			foreach (Control child in c.Controls) s += "\n" + AllText(child);
 			return s;
 		}
@@ -105,9 +110,11 @@ namespace tests
 		/// <summary>Starts the resident part as Program.Main does, with no argument.</summary>
 		public static Form0 StartResident()
 		{
+			typeof(PrintClass).GetField("Ver", BindingFlags.NonPublic | BindingFlags.Static)
+				.SetValue(null, Activator.CreateInstance(typeof(PrintClass).GetNestedType("MODE_RESET_RSP", BindingFlags.NonPublic)));
 			Form0 resident = new Form0();
 			Pump(() => PrintClass.FWVersionString != "0.0.0.0" || !DeviceManagement.IsDeviceConnect, 5000);
-			Pump(() => false, 300);
+			Pump(() => !(bool)Get(Get(resident, "Dev"), "bRcvStart"), 2000);
 			return resident;
 		}
 

@@ -120,6 +120,8 @@ static pthread_cond_t cond = PTHREAD_COND_INITIALIZER;
 static response queue[32];
 static unsigned q_head, q_count;
 static unsigned abort_gen;               /* a read pending when this moves ends with failure */
+static intptr_t open_iface = 0x1000;     /* the interface handle in use; a freed one reads nothing */
+static int iface_freed = 1;
 static unsigned char *req;               /* bytes of the request being received */
 static size_t req_len, req_cap;
 static unsigned char *job;               /* rows of the running job */
@@ -217,8 +219,10 @@ int WinUsb_Initialize(intptr_t device, void **iface)
     pthread_mutex_lock(&lock);
     q_head = q_count = 0;
     req_len = 0;
+    open_iface++;
+    iface_freed = 0;
+    *iface = (void *)open_iface;
     pthread_mutex_unlock(&lock);
-    *iface = &queue;
     return 1;
 }
 
@@ -266,8 +270,9 @@ int WinUsb_ReadPipe(void *iface, uint8_t pipe, unsigned char *buf, unsigned len,
     unsigned gen;
     pthread_mutex_lock(&lock);
     gen = abort_gen;
-    while (q_count == 0 && gen == abort_gen) pthread_cond_wait(&cond, &lock);
-    if (q_count > 0 && gen == abort_gen) {
+#define READABLE ((intptr_t)iface == open_iface && !iface_freed && gen == abort_gen)
+    while (q_count == 0 && READABLE) pthread_cond_wait(&cond, &lock);
+    if (q_count > 0 && READABLE) {
         response *r = &queue[q_head];
         unsigned n = r->len < len ? r->len : len;
         memcpy(buf, r->data, n);
@@ -291,5 +296,9 @@ int WinUsb_AbortPipe(void *iface, uint8_t pipe)
 
 int WinUsb_Free(void *iface)
 {
-    return WinUsb_AbortPipe(iface, 0x81);
+    pthread_mutex_lock(&lock);
+    if ((intptr_t)iface == open_iface) iface_freed = 1;
+    pthread_cond_broadcast(&cond);
+    pthread_mutex_unlock(&lock);
+    return 1;
 }
