@@ -175,10 +175,10 @@ static void handle_request(const unsigned char *p, size_t len)
         break;
     }
     case 0xE106: {  /* status: cover closed, paper, no overheat, power, 25 degrees */
-        unsigned char st[12] = { 0 };
+        unsigned char st[8] = { 1, 0, 0, 1 };
         uint32_t temp = 25;
-        st[4] = 1; st[5] = (unsigned char)paper_set(); st[6] = 0; st[7] = 1;
-        memcpy(st + 8, &temp, 4);
+        st[1] = (unsigned char)paper_set();
+        memcpy(st + 4, &temp, 4);
         answer(0xC306, 0, st, sizeof st);
         break;
     }

@@ -471,7 +471,8 @@ namespace cocodori
         }
         public static bool IsCoverOpen
         {
-            get { return (InternalStatus.Cover == 0 ? false : true); }
+            // Cover is 1 when closed and 0 when open.
+            get { return (InternalStatus.Cover == 0 ? true : false); }
         }
         public static string FWVersionString
         {
