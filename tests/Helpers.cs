@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -129,6 +130,14 @@ namespace tests
 				Form1.FormArray[i] = null;
 			}
 			resident.Dispose();
+		}
+
+		public static void Form2Picture(Form2 capture, Bitmap picture)
+		{
+			typeof(Form2).GetField("mCapture", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(capture, picture);
+			PictureBox box = (PictureBox)Get(capture, "pictureBox1");
+			box.Image = picture;
+			box.Size = picture.Size;
 		}
 
 		public static string NewestPbm(string dir)

@@ -29,9 +29,10 @@ namespace cocodori
 		{
 			try
 			{
-				if( Clipboard.ContainsImage() )
+				Image clip = Clipboard.GetImage();
+				if( clip != null )
 				{
-					mCapture = new Bitmap( Clipboard.GetImage() );
+					mCapture = new Bitmap( clip );
 				}
 
 				if( mCapture == null )
