@@ -18,4 +18,7 @@ done
 [ "${1:-}" = "--no-test" ] && exit 0
 runner="$(find ~/.nuget/packages -path '*xunit.runner.console/2.9.3/tools/net472/xunit.console.exe' | head -1)"
 export HOME="$(mktemp -d)"
-xvfb-run -a mono "$runner" bin/tests/tests.dll -noshadow -parallel none
+xvfb-run -a mono "$runner" bin/tests/tests.dll -noshadow -parallel none | tee bin/tests/result.txt
+# the plain closing line: N passed, N failed
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\).*/\1 \2 \3/p' bin/tests/result.txt |
+	awk '{ print ($1 - $2 - $3) " passed, " ($2 + $3) " failed" }'
