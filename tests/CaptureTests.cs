@@ -82,9 +82,7 @@ namespace tests
 					using (Helpers.Answer("Form9", f => { shown = Form9.Type; opened = Form1.FormArray[1] is Form2; ((Button)Helpers.Get(f, "button1")).PerformClick(); return true; }))
 					{
 						Clipboard.SetText("no picture");
-						Form window = (Form)Helpers.Get(Form0.bmpHotKey, "form");
-						object[] args = { Message.Create(window.Handle, 0x312, (IntPtr)(int)Helpers.Get(window, "id"), IntPtr.Zero) };
-						Helpers.Call(window, "WndProc", args);
+						Helpers.Press(Form0.bmpHotKey);
 						Helpers.Pump(() => shown != 0, 3000);
 					}
 					Assert.True(opened);

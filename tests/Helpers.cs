@@ -132,6 +132,14 @@ namespace tests
 			resident.Dispose();
 		}
 
+		/// <summary>Delivers WM_HOTKEY for this hot key to the window that registered it.</summary>
+		public static void Press(Form0.HotKey key)
+		{
+			Form window = (Form)Get(key, "form");
+			object[] args = { Message.Create(window.Handle, 0x312, (IntPtr)(int)Get(window, "id"), IntPtr.Zero) };
+			Call(window, "WndProc", args);
+		}
+
 		public static void Form2Picture(Form2 capture, Bitmap picture)
 		{
 			typeof(Form2).GetField("mCapture", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(capture, picture);

@@ -92,9 +92,7 @@ namespace tests
 				try
 				{
 					Clipboard.SetText("hot key");
-					Form window = (Form)Helpers.Get(Form0.txtHotKey, "form");
-					object[] args = { Message.Create(window.Handle, 0x312, (IntPtr)(int)Helpers.Get(window, "id"), IntPtr.Zero) };
-					Helpers.Call(window, "WndProc", args);
+					Helpers.Press(Form0.txtHotKey);
 					Assert.IsType<Form7>(Form1.FormArray[6]);
 				}
 				finally
