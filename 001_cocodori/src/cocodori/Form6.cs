@@ -28,9 +28,6 @@ namespace cocodori
 			"PrintScreen", "Ctrl + PrintScreen", "Alt + PrintScreen", "Shift + PrintScreen",
 			"Pause", "Alt + Pause", "Shift + Pause" };
 
-		private const int SC_CLOSE = 0xF060;
-		private const int WM_SYSCOMMAND = 0x0112;
-
 		private bool mLoading = false;
 		private TabControl tabControl1;
 		private CheckBox checkBox1;
@@ -399,15 +396,14 @@ namespace cocodori
 			}
 		}
 
-		// ユーザーが閉じた場合は隠すだけ
-		protected override void WndProc( ref Message m )
+		// 表示中に閉じられた場合は隠すだけ（隠れている画面を閉じるのはプログラムから）
+		private void Form6_FormClosing( object sender, FormClosingEventArgs e )
 		{
-			if( m.Msg == WM_SYSCOMMAND && ( m.WParam.ToInt32() & 0xFFF0 ) == SC_CLOSE )
+			if( e.CloseReason == CloseReason.UserClosing && this.Visible )
 			{
+				e.Cancel = true;
 				this.Hide();
-				return;
 			}
-			base.WndProc( ref m );
 		}
 
 		private CheckBox NewCheckBox( string text, int y )
@@ -521,6 +517,7 @@ namespace cocodori
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "設定";
 			this.Activated += new EventHandler( this.Form6_Activated );
+			this.FormClosing += new FormClosingEventHandler( this.Form6_FormClosing );
 			this.VisibleChanged += new EventHandler( this.Form6_Activated );
 			this.ResumeLayout( false );
 		}
