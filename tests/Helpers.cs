@@ -119,6 +119,24 @@ namespace tests
 			return resident;
 		}
 
+		/// <summary>Runs body with the resident part started and ended around it; no message box may open.</summary>
+		public static void WithResident(Action<Form0> body)
+		{
+			using (DialogWatch dialogs = new DialogWatch())
+			{
+				Form0 resident = StartResident();
+				try
+				{
+					body(resident);
+				}
+				finally
+				{
+					Exit(resident);
+				}
+				Xunit.Assert.Empty(dialogs.Texts);
+			}
+		}
+
 		/// <summary>Ends it through the tray menu's 終了.</summary>
 		public static void Exit(Form0 resident)
 		{

@@ -45,40 +45,31 @@ namespace tests
 			string printOut = Helpers.FreshSettings(out save);
 			Settings.Default.SaveJson = true;
 			Settings.Default.Save();
-			using (Helpers.DialogWatch dialogs = new Helpers.DialogWatch())
+			Helpers.WithResident(resident =>
 			{
-				Form0 resident = Helpers.StartResident();
-				try
-				{
-					Clipboard.SetText("first line\r\nsecond line");
-					Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+			Clipboard.SetText("first line\r\nsecond line");
+			Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
 
-					string txt = Directory.GetFiles(Today(save), "*.txt").Single();
-					Assert.Equal("first line\r\nsecond line", File.ReadAllText(txt));
-					Assert.Equal("first line\r\nsecond line", File.ReadAllText(Path.ChangeExtension(txt, ".json")));
-					Assert.True(File.Exists(Path.ChangeExtension(txt, ".bmp")));
-					Form7 preview = Assert.IsType<Form7>(Form1.FormArray[6]);
+			string txt = Directory.GetFiles(Today(save), "*.txt").Single();
+			Assert.Equal("first line\r\nsecond line", File.ReadAllText(txt));
+			Assert.Equal("first line\r\nsecond line", File.ReadAllText(Path.ChangeExtension(txt, ".json")));
+			Assert.True(File.Exists(Path.ChangeExtension(txt, ".bmp")));
+			Form7 preview = Assert.IsType<Form7>(Form1.FormArray[6]);
 
-					((UserControlNumeric)Helpers.Get(preview, "userControl21")).textBox1.Text = "2";
-					using (ClosePrintWindowWhenDone())
-					{
-						Click(preview, "pictureBox8_MouseUp");
-					}
-					Assert.Equal(DialogResult.OK, PrintWindow.Result);
-					Assert.Equal(Resources.String_PrintComplete, PrintMessage);
-
-					int width, height, rows1 = PrintWindow.PrintImage.Height;
-					byte[] rows = Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
-					Assert.Equal(rows1 * 2 + 113, height);
-					Assert.Equal(rows.Take(72 * rows1), rows.Skip(72 * (rows1 + 113)));
-					Assert.Contains(rows.Take(72 * 40), b => b != 0);
-				}
-				finally
-				{
-					Helpers.Exit(resident);
-				}
-				Assert.Empty(dialogs.Texts);
+			((UserControlNumeric)Helpers.Get(preview, "userControl21")).textBox1.Text = "2";
+			using (ClosePrintWindowWhenDone())
+			{
+				Click(preview, "pictureBox8_MouseUp");
 			}
+			Assert.Equal(DialogResult.OK, PrintWindow.Result);
+			Assert.Equal(Resources.String_PrintComplete, PrintMessage);
+
+			int width, height, rows1 = PrintWindow.PrintImage.Height;
+			byte[] rows = Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
+			Assert.Equal(rows1 * 2 + 113, height);
+			Assert.Equal(rows.Take(72 * rows1), rows.Skip(72 * (rows1 + 113)));
+			Assert.Contains(rows.Take(72 * 40), b => b != 0);
+			});
 		}
 
 		[Fact]
@@ -86,21 +77,12 @@ namespace tests
 		{
 			string save;
 			Helpers.FreshSettings(out save);
-			using (Helpers.DialogWatch dialogs = new Helpers.DialogWatch())
+			Helpers.WithResident(resident =>
 			{
-				Form0 resident = Helpers.StartResident();
-				try
-				{
-					Clipboard.SetText("hot key");
-					Helpers.Press(Form0.txtHotKey);
-					Assert.IsType<Form7>(Form1.FormArray[6]);
-				}
-				finally
-				{
-					Helpers.Exit(resident);
-				}
-				Assert.Empty(dialogs.Texts);
-			}
+			Clipboard.SetText("hot key");
+			Helpers.Press(Form0.txtHotKey);
+			Assert.IsType<Form7>(Form1.FormArray[6]);
+			});
 		}
 
 		[Fact]
@@ -108,40 +90,31 @@ namespace tests
 		{
 			string save;
 			Helpers.FreshSettings(out save);
-			using (Helpers.DialogWatch dialogs = new Helpers.DialogWatch())
+			Helpers.WithResident(resident =>
 			{
-				Form0 resident = Helpers.StartResident();
-				try
-				{
-					System.Collections.Generic.List<int> shown = new System.Collections.Generic.List<int>();
-					using (Helpers.Answer("Form9", f => { shown.Add(Form9.Type); ((Button)Helpers.Get(f, "button1")).PerformClick(); return true; }))
-					{
-						Clipboard.Clear();
-						Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-						Clipboard.SetText("\r\n\r\n");
-						Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-						Assert.Equal(new[] { 1, 1 }, shown);
-						Assert.Empty(Directory.GetFileSystemEntries(save));
-						Assert.Null(Form1.FormArray[6]);
-						Assert.Null(Form1.FormArray[9]);
+			System.Collections.Generic.List<int> shown = new System.Collections.Generic.List<int>();
+			using (Helpers.Answer("Form9", f => { shown.Add(Form9.Type); ((Button)Helpers.Get(f, "button1")).PerformClick(); return true; }))
+			{
+				Clipboard.Clear();
+				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+				Clipboard.SetText("\r\n\r\n");
+				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+				Assert.Equal(new[] { 1, 1 }, shown);
+				Assert.Empty(Directory.GetFileSystemEntries(save));
+				Assert.Null(Form1.FormArray[6]);
+				Assert.Null(Form1.FormArray[9]);
 
-						// a save folder under a file cannot be written
-						string file = Path.Combine(save, "file");
-						File.WriteAllText(file, "");
-						Settings.Default.SaveFolder = Path.Combine(file, "sub");
-						Settings.Default.Save();
-						Clipboard.SetText("text");
-						Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-						Assert.Equal(new[] { 1, 1, 2 }, shown);
-						Assert.StartsWith(Path.Combine(file, "sub"), Form9.Directry);
-					}
-				}
-				finally
-				{
-					Helpers.Exit(resident);
-				}
-				Assert.Empty(dialogs.Texts);
+				// a save folder under a file cannot be written
+				string file = Path.Combine(save, "file");
+				File.WriteAllText(file, "");
+				Settings.Default.SaveFolder = Path.Combine(file, "sub");
+				Settings.Default.Save();
+				Clipboard.SetText("text");
+				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+				Assert.Equal(new[] { 1, 1, 2 }, shown);
+				Assert.StartsWith(Path.Combine(file, "sub"), Form9.Directry);
 			}
+			});
 		}
 
 		static void ShowPrintWindow()
