@@ -29,29 +29,29 @@ namespace tests
 
 			Helpers.WithResident(resident =>
 			{
-			Form1 history = Assert.IsType<Form1>(Form1.FormArray[0]);
-			ListBox folders = (ListBox)Helpers.Get(history, "listBox1");
-			ListBox files = (ListBox)Helpers.Get(history, "listBox2");
-			Assert.Equal(new object[] { "20240202", "20240101" }, folders.Items.Cast<object>());
-			Assert.Equal("20240101", folders.SelectedItem);
-			Assert.Equal(new object[] { "101010.bmp", "101010.txt" }, files.Items.Cast<object>());
+				Form1 history = Assert.IsType<Form1>(Form1.FormArray[0]);
+				ListBox folders = (ListBox)Helpers.Get(history, "listBox1");
+				ListBox files = (ListBox)Helpers.Get(history, "listBox2");
+				Assert.Equal(new object[] { "20240202", "20240101" }, folders.Items.Cast<object>());
+				Assert.Equal("20240101", folders.SelectedItem);
+				Assert.Equal(new object[] { "101010.bmp", "101010.txt" }, files.Items.Cast<object>());
 
-			files.SelectedItem = "101010.bmp";
-			using (TextModeTests.ClosePrintWindowWhenDone())
-			{
+				files.SelectedItem = "101010.bmp";
+				using (TextModeTests.ClosePrintWindowWhenDone())
+				{
+					((Button)Helpers.Get(history, "button1")).PerformClick();
+				}
+				int width, height;
+				Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
+				Assert.Equal(576, width);
+				Assert.Equal(200, height);
+
+				files.SelectedItem = "101010.txt";
 				((Button)Helpers.Get(history, "button1")).PerformClick();
-			}
-			int width, height;
-			Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
-			Assert.Equal(576, width);
-			Assert.Equal(200, height);
-
-			files.SelectedItem = "101010.txt";
-			((Button)Helpers.Get(history, "button1")).PerformClick();
-			Form7 preview = Assert.IsType<Form7>(Form1.FormArray[6]);
-			Assert.Equal("from history", ((TextBox)Helpers.Get(preview, "textBox1")).Text);
-			Assert.Equal("", Form7.ReadText);
-			Assert.Null(Form1.FormArray[0]);
+				Form7 preview = Assert.IsType<Form7>(Form1.FormArray[6]);
+				Assert.Equal("from history", ((TextBox)Helpers.Get(preview, "textBox1")).Text);
+				Assert.Equal("", Form7.ReadText);
+				Assert.Null(Form1.FormArray[0]);
 			});
 		}
 

@@ -62,22 +62,22 @@ namespace tests
 			string printOut = Helpers.FreshSettings(out save);
 			Helpers.WithResident(resident =>
 			{
-			PrintClass.PRINTPRAM job = Job(250, 2);
-			PrintClass.SetWatchStatus = true;
-			Assert.True(PrintClass.PrintStart(ref job));
-			Assert.True(Helpers.Pump(() => !PrintClass.IsPrinting && Helpers.NewestPbm(printOut) != null));
+				PrintClass.PRINTPRAM job = Job(250, 2);
+				PrintClass.SetWatchStatus = true;
+				Assert.True(PrintClass.PrintStart(ref job));
+				Assert.True(Helpers.Pump(() => !PrintClass.IsPrinting && Helpers.NewestPbm(printOut) != null));
 
-			int width, height;
-			byte[] rows = Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
-			Assert.Equal(576, width);
-			Assert.Equal(250 * 2 + 113, height);
-			Assert.Equal(job.Buffer, rows.Take(72 * 250).ToArray());
-			Assert.Equal(job.Buffer, rows.Skip(72 * (250 + 113)).ToArray());
-			// the cut mark: rows 36 and 37 of the margin, dots 0 to 31
-			int mark = 72 * (250 + 36);
-			Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0 }, rows.Skip(mark).Take(5).ToArray());
-			Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0 }, rows.Skip(mark + 72).Take(5).ToArray());
-			Assert.All(rows.Skip(72 * 250).Take(72 * 36), b => Assert.Equal(0, b));
+				int width, height;
+				byte[] rows = Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
+				Assert.Equal(576, width);
+				Assert.Equal(250 * 2 + 113, height);
+				Assert.Equal(job.Buffer, rows.Take(72 * 250).ToArray());
+				Assert.Equal(job.Buffer, rows.Skip(72 * (250 + 113)).ToArray());
+				// the cut mark: rows 36 and 37 of the margin, dots 0 to 31
+				int mark = 72 * (250 + 36);
+				Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0 }, rows.Skip(mark).Take(5).ToArray());
+				Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0 }, rows.Skip(mark + 72).Take(5).ToArray());
+				Assert.All(rows.Skip(72 * 250).Take(72 * 36), b => Assert.Equal(0, b));
 			});
 		}
 
@@ -88,15 +88,15 @@ namespace tests
 			string printOut = Helpers.FreshSettings(out save);
 			Helpers.WithResident(resident =>
 			{
-			PrintClass.PRINTPRAM job = Job(900, 20);
-			PrintClass.SetWatchStatus = true;
-			Assert.True(PrintClass.PrintStart(ref job));
-			Assert.True(Helpers.Pump(() => PrintClass.GetInternalStatus.TransferedLines > 0));
-			PrintClass.PrintStop();
-			Assert.True(Helpers.Pump(() => !PrintClass.IsPrinting));
-			Assert.True(PrintClass.GetInternalStatus.TransferedLines < PrintClass.GetInternalStatus.TotalLines);
-			Helpers.Pump(() => false, 300);
-			Assert.Null(Helpers.NewestPbm(printOut));
+				PrintClass.PRINTPRAM job = Job(900, 20);
+				PrintClass.SetWatchStatus = true;
+				Assert.True(PrintClass.PrintStart(ref job));
+				Assert.True(Helpers.Pump(() => PrintClass.GetInternalStatus.TransferedLines > 0));
+				PrintClass.PrintStop();
+				Assert.True(Helpers.Pump(() => !PrintClass.IsPrinting));
+				Assert.True(PrintClass.GetInternalStatus.TransferedLines < PrintClass.GetInternalStatus.TotalLines);
+				Helpers.Pump(() => false, 300);
+				Assert.Null(Helpers.NewestPbm(printOut));
 			});
 		}
 
@@ -129,14 +129,14 @@ namespace tests
 			Helpers.FreshSettings(out save);
 			Helpers.WithResident(resident =>
 			{
-			DeviceChange(resident, 0x8004);   // DBT_DEVICEREMOVECOMPLETE
-			Assert.False(DeviceManagement.IsDeviceConnect);
+				DeviceChange(resident, 0x8004);   // DBT_DEVICEREMOVECOMPLETE
+				Assert.False(DeviceManagement.IsDeviceConnect);
 
-			typeof(PrintClass).GetField("Ver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-				.SetValue(null, Activator.CreateInstance(typeof(PrintClass).GetNestedType("MODE_RESET_RSP", System.Reflection.BindingFlags.NonPublic)));
-			DeviceChange(resident, 0x8000);   // DBT_DEVICEARRIVAL
-			Assert.True(DeviceManagement.IsDeviceConnect);
-			Assert.True(Helpers.Pump(() => PrintClass.FWVersionString == "1.2.0.15"));
+				typeof(PrintClass).GetField("Ver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+					.SetValue(null, Activator.CreateInstance(typeof(PrintClass).GetNestedType("MODE_RESET_RSP", System.Reflection.BindingFlags.NonPublic)));
+				DeviceChange(resident, 0x8000);   // DBT_DEVICEARRIVAL
+				Assert.True(DeviceManagement.IsDeviceConnect);
+				Assert.True(Helpers.Pump(() => PrintClass.FWVersionString == "1.2.0.15"));
 			});
 		}
 

@@ -113,31 +113,31 @@ namespace tests
 			Helpers.FreshSettings(out save);
 			Helpers.WithResident(resident =>
 			{
-			// the capture key moves from PrintScreen to Pause
-			Form6 settings = (Form6)Form1.FormArray[5];
-			((ComboBox)Helpers.Get(settings, "comboBox2")).SelectedIndex = 4;
-			Assert.Equal(0, StubHotKeyCount(0, 0x2C));
-			Assert.Equal(1, StubHotKeyCount(0, 0x13));
-			Assert.Equal(1, StubHotKeyCount(2, 0x2C));
-			Settings.Default.Reload();
-			Assert.Equal(4, Settings.Default.BmpHotKey);
+				// the capture key moves from PrintScreen to Pause
+				Form6 settings = (Form6)Form1.FormArray[5];
+				((ComboBox)Helpers.Get(settings, "comboBox2")).SelectedIndex = 4;
+				Assert.Equal(0, StubHotKeyCount(0, 0x2C));
+				Assert.Equal(1, StubHotKeyCount(0, 0x13));
+				Assert.Equal(1, StubHotKeyCount(2, 0x2C));
+				Settings.Default.Reload();
+				Assert.Equal(4, Settings.Default.BmpHotKey);
 
-			// paper and empty lines reach an open preview
-			Clipboard.SetText("a\r\n\r\nb");
-			Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-			Form7 preview = (Form7)Form1.FormArray[6];
-			TextModeTests.Click(preview, "pictureBox10_MouseUp");
-			settings = (Form6)Form1.FormArray[5];
-			Assert.True(settings.Visible);
+				// paper and empty lines reach an open preview
+				Clipboard.SetText("a\r\n\r\nb");
+				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+				Form7 preview = (Form7)Form1.FormArray[6];
+				TextModeTests.Click(preview, "pictureBox10_MouseUp");
+				settings = (Form6)Form1.FormArray[5];
+				Assert.True(settings.Visible);
 
-			((ComboBox)Helpers.Get(settings, "comboBox1")).SelectedIndex = 1;
-			Label paper = (Label)Helpers.Get(preview, "label1");
-			Assert.True(Helpers.Pump(() => paper.Text.Contains(PrintClass.MediaList[1].MediaType)));
+				((ComboBox)Helpers.Get(settings, "comboBox1")).SelectedIndex = 1;
+				Label paper = (Label)Helpers.Get(preview, "label1");
+				Assert.True(Helpers.Pump(() => paper.Text.Contains(PrintClass.MediaList[1].MediaType)));
 
-			((CheckBox)Helpers.Get(settings, "checkBox2")).Checked = true;
-			preview.Refresh();
-			TextBox text = (TextBox)Helpers.Get(preview, "textBox1");
-			Assert.True(Helpers.Pump(() => text.Text == "a" + Environment.NewLine + "b" + Environment.NewLine));
+				((CheckBox)Helpers.Get(settings, "checkBox2")).Checked = true;
+				preview.Refresh();
+				TextBox text = (TextBox)Helpers.Get(preview, "textBox1");
+				Assert.True(Helpers.Pump(() => text.Text == "a" + Environment.NewLine + "b" + Environment.NewLine));
 			});
 		}
 

@@ -47,28 +47,28 @@ namespace tests
 			Settings.Default.Save();
 			Helpers.WithResident(resident =>
 			{
-			Clipboard.SetText("first line\r\nsecond line");
-			Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+				Clipboard.SetText("first line\r\nsecond line");
+				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
 
-			string txt = Directory.GetFiles(Today(save), "*.txt").Single();
-			Assert.Equal("first line\r\nsecond line", File.ReadAllText(txt));
-			Assert.Equal("first line\r\nsecond line", File.ReadAllText(Path.ChangeExtension(txt, ".json")));
-			Assert.True(File.Exists(Path.ChangeExtension(txt, ".bmp")));
-			Form7 preview = Assert.IsType<Form7>(Form1.FormArray[6]);
+				string txt = Directory.GetFiles(Today(save), "*.txt").Single();
+				Assert.Equal("first line\r\nsecond line", File.ReadAllText(txt));
+				Assert.Equal("first line\r\nsecond line", File.ReadAllText(Path.ChangeExtension(txt, ".json")));
+				Assert.True(File.Exists(Path.ChangeExtension(txt, ".bmp")));
+				Form7 preview = Assert.IsType<Form7>(Form1.FormArray[6]);
 
-			((UserControlNumeric)Helpers.Get(preview, "userControl21")).textBox1.Text = "2";
-			using (ClosePrintWindowWhenDone())
-			{
-				Click(preview, "pictureBox8_MouseUp");
-			}
-			Assert.Equal(DialogResult.OK, PrintWindow.Result);
-			Assert.Equal(Resources.String_PrintComplete, PrintMessage);
+				((UserControlNumeric)Helpers.Get(preview, "userControl21")).textBox1.Text = "2";
+				using (ClosePrintWindowWhenDone())
+				{
+					Click(preview, "pictureBox8_MouseUp");
+				}
+				Assert.Equal(DialogResult.OK, PrintWindow.Result);
+				Assert.Equal(Resources.String_PrintComplete, PrintMessage);
 
-			int width, height, rows1 = PrintWindow.PrintImage.Height;
-			byte[] rows = Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
-			Assert.Equal(rows1 * 2 + 113, height);
-			Assert.Equal(rows.Take(72 * rows1), rows.Skip(72 * (rows1 + 113)));
-			Assert.Contains(rows.Take(72 * 40), b => b != 0);
+				int width, height, rows1 = PrintWindow.PrintImage.Height;
+				byte[] rows = Helpers.ReadPbm(Helpers.NewestPbm(printOut), out width, out height);
+				Assert.Equal(rows1 * 2 + 113, height);
+				Assert.Equal(rows.Take(72 * rows1), rows.Skip(72 * (rows1 + 113)));
+				Assert.Contains(rows.Take(72 * 40), b => b != 0);
 			});
 		}
 
@@ -79,9 +79,9 @@ namespace tests
 			Helpers.FreshSettings(out save);
 			Helpers.WithResident(resident =>
 			{
-			Clipboard.SetText("hot key");
-			Helpers.Press(Form0.txtHotKey);
-			Assert.IsType<Form7>(Form1.FormArray[6]);
+				Clipboard.SetText("hot key");
+				Helpers.Press(Form0.txtHotKey);
+				Assert.IsType<Form7>(Form1.FormArray[6]);
 			});
 		}
 
@@ -92,28 +92,28 @@ namespace tests
 			Helpers.FreshSettings(out save);
 			Helpers.WithResident(resident =>
 			{
-			System.Collections.Generic.List<int> shown = new System.Collections.Generic.List<int>();
-			using (Helpers.Answer("Form9", f => { shown.Add(Form9.Type); ((Button)Helpers.Get(f, "button1")).PerformClick(); return true; }))
-			{
-				Clipboard.Clear();
-				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-				Clipboard.SetText("\r\n\r\n");
-				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-				Assert.Equal(new[] { 1, 1 }, shown);
-				Assert.Empty(Directory.GetFileSystemEntries(save));
-				Assert.Null(Form1.FormArray[6]);
-				Assert.Null(Form1.FormArray[9]);
+				System.Collections.Generic.List<int> shown = new System.Collections.Generic.List<int>();
+				using (Helpers.Answer("Form9", f => { shown.Add(Form9.Type); ((Button)Helpers.Get(f, "button1")).PerformClick(); return true; }))
+				{
+					Clipboard.Clear();
+					Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+					Clipboard.SetText("\r\n\r\n");
+					Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+					Assert.Equal(new[] { 1, 1 }, shown);
+					Assert.Empty(Directory.GetFileSystemEntries(save));
+					Assert.Null(Form1.FormArray[6]);
+					Assert.Null(Form1.FormArray[9]);
 
-				// a save folder under a file cannot be written
-				string file = Path.Combine(save, "file");
-				File.WriteAllText(file, "");
-				Settings.Default.SaveFolder = Path.Combine(file, "sub");
-				Settings.Default.Save();
-				Clipboard.SetText("text");
-				Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
-				Assert.Equal(new[] { 1, 1, 2 }, shown);
-				Assert.StartsWith(Path.Combine(file, "sub"), Form9.Directry);
-			}
+					// a save folder under a file cannot be written
+					string file = Path.Combine(save, "file");
+					File.WriteAllText(file, "");
+					Settings.Default.SaveFolder = Path.Combine(file, "sub");
+					Settings.Default.Save();
+					Clipboard.SetText("text");
+					Helpers.Call(resident, "TXT_Click", resident, EventArgs.Empty);
+					Assert.Equal(new[] { 1, 1, 2 }, shown);
+					Assert.StartsWith(Path.Combine(file, "sub"), Form9.Directry);
+				}
 			});
 		}
 
