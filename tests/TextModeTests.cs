@@ -171,6 +171,63 @@ namespace tests
 		}
 
 		[Fact]
+		public void StoppingInThePrintDialogEndsTheJobAsStopped()
+		{
+			string save;
+			string printOut = Helpers.FreshSettings(out save);
+			Helpers.WithResident(resident =>
+			{
+				PrintWindow.PrintImage = Form5.Create1bppImage(new Bitmap(576, 1888), 1.0f);
+				PrintWindow.ThermalPaper = Form6.Get_ThermalPaper();
+				PrintWindow.PrintNum = 99;
+				bool pressed = false;
+				using (Helpers.Answer("PrintWindow", f =>
+				{
+					if (pressed || PrintClass.GetInternalStatus.TransferedLines == 0) return false;
+					((Button)Helpers.Get(f, "button1")).PerformClick();
+					return pressed = true;
+				}))
+				using (ClosePrintWindowWhenDone())
+				{
+					PrintWindow.Instance.ShowDialog();
+				}
+				Assert.Equal(Resources.String_PrintStoped, PrintMessage);
+				Assert.NotEqual(DialogResult.OK, PrintWindow.Result);
+				Assert.Null(Helpers.NewestPbm(printOut));
+			});
+		}
+
+		[Fact]
+		public void SaveNamesFollowTheTimeAndTheSaveSettings()
+		{
+			string save;
+			Helpers.FreshSettings(out save);
+			string txt = "", json = "", img = "";
+			bool counted = false;
+			Assert.True(Form6.GetSaveFolderPath(Form6.PATHTYPE.DIR_TXT, ref txt, ref json, ref counted, ref img));
+			Assert.Equal("", json);
+			Assert.Equal(Path.ChangeExtension(txt, ".bmp"), img);
+			Assert.False(counted);
+
+			// a name already taken this second gets _1
+			DateTime now = DateTime.Now;
+			Directory.CreateDirectory(Today(save));
+			for (int s = 0; s < 3; s++) File.WriteAllText(Path.Combine(Today(save), now.AddSeconds(s).ToString("HHmmss") + ".bmp"), "");
+			Assert.True(Form6.GetSaveFolderPath(Form6.PATHTYPE.DIR_TXT, ref txt, ref json, ref counted, ref img));
+			Assert.EndsWith("_1.txt", txt);
+			Assert.True(counted);
+
+			Settings.Default.SaveText = false;
+			Settings.Default.Save();
+			Assert.True(Form6.GetSaveFolderPath(Form6.PATHTYPE.DIR_TXT, ref txt, ref json, ref counted, ref img));
+			Assert.Equal("", txt);
+
+			Settings.Default.SaveFolder = "";
+			Settings.Default.Save();
+			Assert.False(Form6.GetSaveFolderPath(Form6.PATHTYPE.DIR_TXT, ref txt, ref json, ref counted, ref img));
+		}
+
+		[Fact]
 		public void DarkPixelsTurnBlackAndLightOnesWhite()
 		{
 			Bitmap img = new Bitmap(10, 2);

@@ -188,6 +188,11 @@ namespace cocodori
 		{
 			try
 			{
+				// 印刷が終わっていれば何もしない
+				if( !PrintClass.IsPrinting )
+				{
+					return;
+				}
 				mStop = true;
 				label1.Text = Resources.String_NowPrintStoping;
 				PrintClass.PrintStop();

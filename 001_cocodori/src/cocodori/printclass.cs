@@ -817,8 +817,9 @@ namespace cocodori
                 if (b64ByteWriteflg)
                 {
                     byte[] buf = new byte[64];
-                    // 3600 bytes go out as 56 writes of 64 bytes and one of 16.
-                    for (UInt16 i = 0; i < BufferSize; i = (ushort)(i + 64))
+                    // 3600 bytes go out as 56 writes of 64 bytes and one of 16. The counter is an int, so a
+                    // 65520-byte chunk (910 rows) ends instead of wrapping past 65535.
+                    for (int i = 0; i < BufferSize; i += 64)
                     {
                         buf = buffer.Skip(i).Take(Math.Min(64,BufferSize - i)).ToArray();
                         ret = printdev.SendData(ref buf, (uint)Math.Min(64, BufferSize - i));
