@@ -41,32 +41,29 @@ namespace tests
 		{
 			string save;
 			Helpers.FreshSettings(out save);
-			using (Helpers.DialogWatch dialogs = new Helpers.DialogWatch())
+			Helpers.WithResident(resident =>
 			{
-			Form0 resident = Helpers.StartResident();
-			using (Form7 f = NewPreview("abc"))
-			{
-				Box(f, "userControl22").Text = "300";
-				Helpers.Call(f, "userControl22_Leave", f, System.EventArgs.Empty);
-				Assert.Equal("250", Box(f, "userControl22").Text);
+				using (Form7 f = NewPreview("abc"))
+				{
+					Box(f, "userControl22").Text = "300";
+					Helpers.Call(f, "userControl22_Leave", f, System.EventArgs.Empty);
+					Assert.Equal("250", Box(f, "userControl22").Text);
 
-				// a minimum above the maximum comes down to it
-				Box(f, "userControl22").Text = "100";
-				Helpers.Call(f, "userControl22_Leave", f, System.EventArgs.Empty);
-				Box(f, "userControl23").Text = "120";
-				Helpers.Call(f, "userControl23_Leave", f, System.EventArgs.Empty);
-				Assert.Equal("100", Box(f, "userControl23").Text);
+					// a minimum above the maximum comes down to it
+					Box(f, "userControl22").Text = "100";
+					Helpers.Call(f, "userControl22_Leave", f, System.EventArgs.Empty);
+					Box(f, "userControl23").Text = "120";
+					Helpers.Call(f, "userControl23_Leave", f, System.EventArgs.Empty);
+					Assert.Equal("100", Box(f, "userControl23").Text);
 
-				// a maximum under the floor goes up to 40, and never under the minimum
-				Box(f, "userControl23").Text = "60";
-				Helpers.Call(f, "userControl23_Leave", f, System.EventArgs.Empty);
-				Box(f, "userControl22").Text = "30";
-				Helpers.Call(f, "userControl22_Leave", f, System.EventArgs.Empty);
-				Assert.Equal("60", Box(f, "userControl22").Text);
-			}
-			Helpers.Exit(resident);
-			Assert.Empty(dialogs.Texts);
-			}
+					// a maximum under the floor goes up to 40, and never under the minimum
+					Box(f, "userControl23").Text = "60";
+					Helpers.Call(f, "userControl23_Leave", f, System.EventArgs.Empty);
+					Box(f, "userControl22").Text = "30";
+					Helpers.Call(f, "userControl22_Leave", f, System.EventArgs.Empty);
+					Assert.Equal("60", Box(f, "userControl22").Text);
+				}
+			});
 		}
 
 		[Fact]
@@ -74,29 +71,26 @@ namespace tests
 		{
 			string save;
 			Helpers.FreshSettings(out save);
-			using (Helpers.DialogWatch dialogs = new Helpers.DialogWatch())
+			Helpers.WithResident(resident =>
 			{
-			Form0 resident = Helpers.StartResident();
-			using (Form7 f = NewPreview("あいう\r\nabc"))
-			{
-				Bitmap canvas = (Bitmap)Helpers.Get(f, "mPrintCanvas");
-				Assert.Equal(PixelFormat.Format1bppIndexed, canvas.PixelFormat);
-				Assert.Equal(576, canvas.Width);
-				// short text is padded to the minimum length: (40 - 14) * 8 rows
-				Assert.Equal((40 - 14) * 8, canvas.Height);
-				Assert.Equal(Color.Black.ToArgb(), canvas.Palette.Entries[0].ToArgb());
-				Assert.Equal(Color.White.ToArgb(), canvas.Palette.Entries[1].ToArgb());
-				Assert.Contains(Enumerable.Range(0, 40).SelectMany(y => Enumerable.Range(0, 200).Select(x => canvas.GetPixel(x, y).ToArgb())), c => c == Color.Black.ToArgb());
-				Assert.Equal(Color.White.ToArgb(), canvas.GetPixel(570, canvas.Height - 1).ToArgb());
+				using (Form7 f = NewPreview("あいう\r\nabc"))
+				{
+					Bitmap canvas = (Bitmap)Helpers.Get(f, "mPrintCanvas");
+					Assert.Equal(PixelFormat.Format1bppIndexed, canvas.PixelFormat);
+					Assert.Equal(576, canvas.Width);
+					// short text is padded to the minimum length: (40 - 14) * 8 rows
+					Assert.Equal((40 - 14) * 8, canvas.Height);
+					Assert.Equal(Color.Black.ToArgb(), canvas.Palette.Entries[0].ToArgb());
+					Assert.Equal(Color.White.ToArgb(), canvas.Palette.Entries[1].ToArgb());
+					Assert.Contains(Enumerable.Range(0, 40).SelectMany(y => Enumerable.Range(0, 200).Select(x => canvas.GetPixel(x, y).ToArgb())), c => c == Color.Black.ToArgb());
+					Assert.Equal(Color.White.ToArgb(), canvas.GetPixel(570, canvas.Height - 1).ToArgb());
 
-				// long text is cut at the maximum: (250 - 14) * 8 rows
-				string lines = string.Join("\r\n", Enumerable.Range(0, 200).Select(i => "line " + i));
-				((TextBox)Helpers.Get(f, "textBox1")).Text = lines;
-				Assert.InRange(((Bitmap)Helpers.Get(f, "mPrintCanvas")).Height, 1800, (250 - 14) * 8);
-			}
-			Helpers.Exit(resident);
-			Assert.Empty(dialogs.Texts);
-			}
+					// long text is cut at the maximum: (250 - 14) * 8 rows
+					string lines = string.Join("\r\n", Enumerable.Range(0, 200).Select(i => "line " + i));
+					((TextBox)Helpers.Get(f, "textBox1")).Text = lines;
+					Assert.InRange(((Bitmap)Helpers.Get(f, "mPrintCanvas")).Height, 1800, (250 - 14) * 8);
+				}
+			});
 		}
 	}
 }

@@ -108,11 +108,17 @@ namespace tests
 			public void Dispose() { timer.Dispose(); }
 		}
 
-		/// <summary>Starts the resident part as Program.Main does, with no argument.</summary>
-		public static Form0 StartResident()
+		/// <summary>Forgets the printer's answer to the last mode reset, so the next one shows.</summary>
+		public static void ClearFirmwareVersion()
 		{
 			typeof(PrintClass).GetField("Ver", BindingFlags.NonPublic | BindingFlags.Static)
 				.SetValue(null, Activator.CreateInstance(typeof(PrintClass).GetNestedType("MODE_RESET_RSP", BindingFlags.NonPublic)));
+		}
+
+		/// <summary>Starts the resident part as Program.Main does, with no argument.</summary>
+		public static Form0 StartResident()
+		{
+			ClearFirmwareVersion();
 			Form0 resident = new Form0();
 			Pump(() => PrintClass.FWVersionString != "0.0.0.0" || !DeviceManagement.IsDeviceConnect, 5000);
 			Pump(() => !(bool)Get(Get(resident, "Dev"), "bRcvStart"), 2000);

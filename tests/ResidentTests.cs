@@ -132,8 +132,7 @@ namespace tests
 				DeviceChange(resident, 0x8004);   // DBT_DEVICEREMOVECOMPLETE
 				Assert.False(DeviceManagement.IsDeviceConnect);
 
-				typeof(PrintClass).GetField("Ver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-					.SetValue(null, Activator.CreateInstance(typeof(PrintClass).GetNestedType("MODE_RESET_RSP", System.Reflection.BindingFlags.NonPublic)));
+				Helpers.ClearFirmwareVersion();
 				DeviceChange(resident, 0x8000);   // DBT_DEVICEARRIVAL
 				Assert.True(DeviceManagement.IsDeviceConnect);
 				Assert.True(Helpers.Pump(() => PrintClass.FWVersionString == "1.2.0.15"));

@@ -136,23 +136,23 @@ namespace tests
 		{
 			string save;
 			string printOut = Helpers.FreshSettings(out save);
-			using (Helpers.DialogWatch dialogs = new Helpers.DialogWatch())
+			Environment.SetEnvironmentVariable("COCODORI_PRINTER", "off");
+			try
 			{
-				Environment.SetEnvironmentVariable("COCODORI_PRINTER", "off");
-				Form0 resident = Helpers.StartResident();
-				try
+				Helpers.WithResident(resident =>
 				{
 					ShowPrintWindow();
 					Assert.Equal(Resources.String_DeviceNotConnect, PrintMessage);
 					Assert.NotEqual(DialogResult.OK, PrintWindow.Result);
-				}
-				finally
-				{
-					Helpers.Exit(resident);
-					Environment.SetEnvironmentVariable("COCODORI_PRINTER", null);
-				}
+				});
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("COCODORI_PRINTER", null);
+			}
 
-				resident = Helpers.StartResident();
+			Helpers.WithResident(resident =>
+			{
 				try
 				{
 					Environment.SetEnvironmentVariable("COCODORI_PRINTER_PAPER", "0");
@@ -163,11 +163,9 @@ namespace tests
 				}
 				finally
 				{
-					Helpers.Exit(resident);
 					Environment.SetEnvironmentVariable("COCODORI_PRINTER_PAPER", null);
 				}
-				Assert.Empty(dialogs.Texts);
-			}
+			});
 		}
 
 		[Fact]
