@@ -100,6 +100,27 @@ namespace tests
 			});
 		}
 
+		[Fact]
+		public void ASecondStartsMessageShowsTheHistoryAgain()
+		{
+			string save;
+			Helpers.FreshSettings(out save);
+			Helpers.WithResident(resident =>
+			{
+				Form1 closed = (Form1)Form1.FormArray[0];
+				Helpers.Call(closed, "button2_Click", closed, EventArgs.Empty);
+				Assert.Null(Form1.FormArray[0]);
+
+				// what ShowPrevProcess posts to the window EnumerateWindows finds by this title
+				Assert.Equal("常駐", resident.Text);
+				object[] args = { Message.Create(resident.Handle, (int)Form0.USER_EVENT.WM_TASK, IntPtr.Zero, IntPtr.Zero) };
+				Helpers.Call(resident, "WndProc", args);
+				Form1 history = Assert.IsType<Form1>(Form1.FormArray[0]);
+				Assert.NotSame(closed, history);
+				Assert.True(history.Visible);
+			});
+		}
+
 		static void DeviceChange(Form0 resident, int wParam)
 		{
 			IntPtr buf = Marshal.AllocHGlobal(512);
