@@ -30,6 +30,7 @@ namespace tests
 			Environment.SetEnvironmentVariable("COCODORI_PRINTER_OUT", printOut);
 			Environment.SetEnvironmentVariable("COCODORI_PRINTER", null);
 			Environment.SetEnvironmentVariable("COCODORI_PRINTER_PAPER", null);
+			Environment.SetEnvironmentVariable("COCODORI_PRINTER_PORT", null);
 			return printOut;
 		}
 

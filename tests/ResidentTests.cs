@@ -97,6 +97,16 @@ namespace tests
 				Assert.True(PrintClass.GetInternalStatus.TransferedLines < PrintClass.GetInternalStatus.TotalLines);
 				Helpers.Pump(() => false, 300);
 				Assert.Null(Helpers.NewestPbm(printOut));
+
+				// without status watching, a chunk the printer refuses (rows of 36 bytes, not 72) ends the job with the abort
+				job = Job(100, 1);
+				job.Width = 288;
+				job.Stride = 36;
+				PrintClass.SetWatchStatus = false;
+				Assert.True(PrintClass.PrintStart(ref job));
+				Assert.True(Helpers.Pump(() => !PrintClass.IsPrinting, 3000));
+				Helpers.Pump(() => false, 300);
+				Assert.Null(Helpers.NewestPbm(printOut));
 			});
 		}
 
@@ -121,13 +131,13 @@ namespace tests
 			});
 		}
 
-		static void DeviceChange(Form0 resident, int wParam)
+		static void DeviceChange(Form0 resident, int wParam, string port = "cocodori")
 		{
 			IntPtr buf = Marshal.AllocHGlobal(512);
 			try
 			{
 				for (int i = 0; i < 512; i++) Marshal.WriteByte(buf, i, 0);
-				string name = @"\\?\usb#vid_0000&pid_0000#cocodori#{914e17ef-d814-4409-abf6-3dfdd1e8fcc9}";
+				string name = @"\\?\usb#vid_0000&pid_0000#" + port + "#{914e17ef-d814-4409-abf6-3dfdd1e8fcc9}";
 				Marshal.WriteInt32(buf, 0, 32 + 2 * name.Length);
 				Marshal.WriteInt32(buf, 4, 5);   // DBT_DEVTYP_DEVICEINTERFACE
 				Marshal.Copy(new Guid("{914E17EF-D814-4409-ABF6-3DFDD1E8FCC9}").ToByteArray(), 0, buf + 12, 16);
@@ -156,6 +166,13 @@ namespace tests
 				Helpers.ClearFirmwareVersion();
 				DeviceChange(resident, 0x8000);   // DBT_DEVICEARRIVAL
 				Assert.True(DeviceManagement.IsDeviceConnect);
+				Assert.True(Helpers.Pump(() => PrintClass.FWVersionString == "1.2.0.15"));
+
+				// plugged into another port: the driver is opened on the new path
+				DeviceChange(resident, 0x8004);
+				Environment.SetEnvironmentVariable("COCODORI_PRINTER_PORT", "port2");
+				Helpers.ClearFirmwareVersion();
+				DeviceChange(resident, 0x8000, "port2");
 				Assert.True(Helpers.Pump(() => PrintClass.FWVersionString == "1.2.0.15"));
 			});
 		}

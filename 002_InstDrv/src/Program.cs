@@ -7,7 +7,7 @@ namespace InstDrv
 {
     class Program
     {
-        static void Main(string[] args)
+        static int Main(string[] args)
         {
             string workdir = "";
             string arg = "";
@@ -52,12 +52,13 @@ namespace InstDrv
             {
                 // The tool is expected in the folder matching the OS bitness, beside this program.
                 Process p = Process.Start(workdir + dpinstexe, arg);
-                // Waits at most 60 seconds, then exits without killing the tool; every failure is
-                // swallowed.
-                p.WaitForExit(60000);
+                // Waits at most 60 seconds, then exits without killing the tool. The tool's exit code is
+                // handed on; a tool that cannot be started or is still running gives -1.
+                return p.WaitForExit(60000) ? p.ExitCode : -1;
             }
             catch (Exception)
             {
+                return -1;
             }
         }
     }

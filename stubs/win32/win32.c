@@ -6,6 +6,7 @@
  * The printer takes the requests of printclass.cs and answers each with its response; every finished
  * job is written as a PBM picture (576 wide, every received row) into $COCODORI_PRINTER_OUT, else
  * the current folder. COCODORI_PRINTER=off: no printer is found. COCODORI_PRINTER_PAPER=0: no paper.
+ * COCODORI_PRINTER_PORT names the port it is plugged into, part of its device path (default cocodori).
  */
 #include <fcntl.h>
 #include <pthread.h>
@@ -13,6 +14,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <unistd.h>
 
 /* ---- user32 ---- */
@@ -71,7 +73,16 @@ int PostMessage(void *hwnd, unsigned msg, void *wparam, void *lparam) { return 0
 
 static const unsigned char printer_guid[16] = { 0xEF, 0x17, 0x4E, 0x91, 0x14, 0xD8, 0x09, 0x44,
                                                  0xAB, 0xF6, 0x3D, 0xFD, 0xD1, 0xE8, 0xFC, 0xC9 };
-static const char printer_path[] = "\\\\?\\usb#vid_0000&pid_0000#cocodori#{914e17ef-d814-4409-abf6-3dfdd1e8fcc9}";
+static char printer_path[256];
+
+/* The device path, which changes with the port the printer is plugged into. */
+static const char *device_path(void)
+{
+    const char *port = getenv("COCODORI_PRINTER_PORT");
+    snprintf(printer_path, sizeof printer_path, "\\\\?\\usb#vid_0000&pid_0000#%s#{914e17ef-d814-4409-abf6-3dfdd1e8fcc9}",
+             port && *port ? port : "cocodori");
+    return printer_path;
+}
 static int devinfo_set;
 
 static int printer_present(void)
@@ -95,10 +106,10 @@ int SetupDiEnumDeviceInterfaces(void *set, void *devinfo, const unsigned char *g
 
 int SetupDiGetDeviceInterfaceDetail(void *set, SP_DEVICE_INTERFACE_DATA *data, unsigned char *detail, int size, int *required, void *devinfo)
 {
-    int need = 4 + (int)sizeof(printer_path);
+    int need = 4 + (int)strlen(device_path()) + 1;
     if (required) *required = need;
     if (!detail || size < need) return 0;
-    memcpy(detail + 4, printer_path, sizeof(printer_path));
+    memcpy(detail + 4, printer_path, need - 4);
     return 1;
 }
 
@@ -106,7 +117,7 @@ int SetupDiGetDeviceInterfaceDetail(void *set, SP_DEVICE_INTERFACE_DATA *data, u
 
 intptr_t CreateFile(const char *name, unsigned access, unsigned share, void *sec, unsigned disp, unsigned flags, void *tmpl)
 {
-    if (!printer_present()) return -1;
+    if (!printer_present() || strcasecmp(name, device_path()) != 0) return -1;   /* no device on another path */
     return open("/dev/null", O_RDWR);   /* a real descriptor: Mono closes handles with close() */
 }
 

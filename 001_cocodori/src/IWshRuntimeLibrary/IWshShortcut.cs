@@ -7,8 +7,8 @@ using System.Runtime.InteropServices;
 namespace IWshRuntimeLibrary {
     /// <summary>
     /// Declares the Windows Script Host shortcut interface. [TypeIdentifier] with this GUID lets it
-    /// stand for the COM type. Calls bind by GUID and DispId, so these values must match that
-    /// interface.
+    /// stand for the COM type. Calls go through the interface's vtable, so each member keeps its
+    /// slot: the _VtblGap members stand for the slots of the members not declared here.
     /// </summary>
     [ComImport]
     [DefaultMember("FullName")]
@@ -16,6 +16,8 @@ namespace IWshRuntimeLibrary {
     [Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
     public interface IWshShortcut
     {
+        void _VtblGap1_1();    // FullName (get)
+
         [DispId(1000)]
         string Arguments {
             [DispId(1000)]
@@ -38,6 +40,8 @@ namespace IWshRuntimeLibrary {
             set;
         }
 
+        void _VtblGap2_5();    // Hotkey, IconLocation (get, set), RelativePath (set)
+
         [DispId(1005)]
         string TargetPath
         {
@@ -50,6 +54,8 @@ namespace IWshRuntimeLibrary {
             set;
         }
 
+        void _VtblGap3_2();    // WindowStyle (get, set)
+
         [DispId(1007)]
         string WorkingDirectory {
             [DispId(1007)]
@@ -60,6 +66,8 @@ namespace IWshRuntimeLibrary {
             [param: MarshalAs(UnmanagedType.BStr)]
             set;
         }
+
+        void _VtblGap4_1();    // Load
 
         /// <summary>
         /// Writes the shortcut file with the properties set above.

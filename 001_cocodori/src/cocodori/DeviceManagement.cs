@@ -184,9 +184,10 @@ namespace cocodori
           if (DeviceMatch(m))                                       //接続されているデバイスがPCの端子から抜かれた。
           {
             CloseUSBDevice();                                       //USBのアドレス参照OFF
-            // Clearing this makes the next arrival count as a fresh device that needs a mode reset
-            // again.
+            // Clearing these makes the next arrival count as a fresh device, with its own path, that
+            // needs a mode reset again.
             bInitialized = false;
+            DevicePath = "";
             bDeviceConnect = false;
           }
         }
@@ -235,8 +236,8 @@ namespace cocodori
           // state.
           if (devGuid.CompareTo(devBroadcast) == 0)                 //指定されているGuidがデバイスドライバのものであること。
           {
-            // Only the first matching arrival sets the path. Later arrivals and removals of the
-            // same class keep it, so the driver is always opened on this path.
+            // Only an arrival while no path is held sets the path. A removal clears it in
+            // OnDeviceChange, so a device plugged into another port is opened on its new path.
             if (DevicePath.CompareTo("") == 0)                      //USB新規の場合だけ、handleファイルをオープン。
             {
               DevicePath = new string(devBroadcastDeviceInterface.dbcc_name, 0, stringSize);
@@ -287,6 +288,10 @@ namespace cocodori
             // checked.
             result = DeviceManagement.SetupDiGetDeviceInterfaceDetail(deviceInfoSet, ref deviceInterfaceData, IntPtr.Zero, 0,
             ref requiredSize, IntPtr.Zero);
+            if (pDevicePathName != IntPtr.Zero)
+            {
+              Marshal.FreeHGlobal(pDevicePathName);
+            }
             pDevicePathName = Marshal.AllocHGlobal(requiredSize);
             // The detail block's cbSize must hold the size of its fixed part, not the buffer
             // length. That is 4 plus one character on 32-bit (6 with two-byte characters) and 8 on
@@ -350,7 +355,7 @@ namespace cocodori
         Marshal.PtrToStructure(devBroadcastDeviceInterfaceBuffer, devBroadcastDeviceInterface);
 
         // A zero handle means registration failed. isOut is true only on success.
-        if (deviceNotificationHandle.ToInt32() == IntPtr.Zero.ToInt32())
+        if (deviceNotificationHandle == IntPtr.Zero)
         {
           isOut = false;
         }

@@ -600,11 +600,11 @@ public class Form0 : System.Windows.Forms.Form
         // ●密結合ですので、要注意。「0」が「履歴フォーム」の配列位置です。
         for (int i = 0; i < 10; i++)
         {
-            // Any open form except index 5 only re-activates index 0, even when the occupied slot
-            // is another one. A new history form is created only when every other slot is empty.
+            // The first open form except index 5 is brought forward instead. A new history form is
+            // created only when every other slot is empty.
             if ((Form1.FormArray[i] != null) && (i != 5 /*setting.WmClose=falseのため除外*/))
             {
-                Form6.ReqActiveWindows(Form1.FormArray[0]);
+                Form6.ReqActiveWindows(Form1.FormArray[i]);
                 return;
             }
         }

@@ -428,6 +428,8 @@ namespace cocodori
 				
                   //---- 文字列を描画
                   pic_gra.DrawString(textBox1.Text, drawFont, Brushes.Black, drawRect, drawFormat);
+                  drawFont.Dispose();
+                  drawFormat.Dispose();
                 //----　２値化
                   mPrintCanvas	= Create1bppImage( pic );
 
@@ -2411,8 +2413,8 @@ namespace cocodori
             Graphics gra = null;
             // Static and independent of any open Form7: the text comes from the clipboard and the
             // font from saved settings after Reload. Rows past 700 are cut off. Blank text leaves
-            // a height of 0, and any failure ends in the empty catch without a file. Clipboard
-            // access requires an STA thread.
+            // a height of 0, and any failure is reported without a file. Clipboard access requires
+            // an STA thread.
             try
             {
 
@@ -2458,9 +2460,9 @@ namespace cocodori
                 mPrintCanvas.Save( filename , System.Drawing.Imaging.ImageFormat.Bmp );
 
                 }
-                catch
+                catch(Exception ex)
                 {
-
+                    Form0.ErrCodeMessage("F7-87",ex);
                 }
                 finally
                 {

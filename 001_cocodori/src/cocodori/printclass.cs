@@ -818,8 +818,9 @@ namespace cocodori
                 {
                     byte[] buf = new byte[64];
                     // 3600 bytes go out as 56 writes of 64 bytes and one of 16. The counter is an int, so a
-                    // 65520-byte chunk (910 rows) ends instead of wrapping past 65535.
-                    for (int i = 0; i < BufferSize; i += 64)
+                    // 65520-byte chunk (910 rows) ends instead of wrapping past 65535. A failed write
+                    // ends the chunk and is returned.
+                    for (int i = 0; i < BufferSize && ret; i += 64)
                     {
                         buf = buffer.Skip(i).Take(Math.Min(64,BufferSize - i)).ToArray();
                         ret = printdev.SendData(ref buf, (uint)Math.Min(64, BufferSize - i));
@@ -934,10 +935,9 @@ namespace cocodori
                 fixed (byte* pRecieve = buffer)
                 {
                     ipBuf = new IntPtr(pRecieve);
+                    resp = (MODE_RESET_RSP)Marshal.PtrToStructure(ipBuf, typeof(MODE_RESET_RSP));
                 }
             }
-
-            resp = (MODE_RESET_RSP)Marshal.PtrToStructure(ipBuf, typeof(MODE_RESET_RSP));
 
             if (resp.Result == (uint)CMD_RESULT.NORMAL)
             {
@@ -968,10 +968,9 @@ namespace cocodori
                 fixed (byte* pRecieve = buffer)
                 {
                     ipBuf = new IntPtr(pRecieve);
+                    resp = (PRINT_START_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_START_RSP));
                 }
             }
-
-            resp = (PRINT_START_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_START_RSP));
 
             if (resp.Result == (uint)CMD_RESULT.NORMAL)
             {
@@ -990,8 +989,8 @@ namespace cocodori
 
         /// <summary>
         /// Progress counts only acknowledged chunks. On error the stop flag is set and a status
-        /// request sent. The abort goes out from the next PrintDataTransfer call, which the status
-        /// response makes only when bWatchStatus is set.
+        /// request sent. The abort goes out from the PrintDataTransfer call that the status
+        /// response makes for a stop, with or without bWatchStatus.
         /// </summary>
         internal static bool Receive_PrintDataTransferRsp(byte[] buffer, uint bytesRead)
         {
@@ -1005,10 +1004,9 @@ namespace cocodori
                 fixed (byte* pRecieve = buffer)
                 {
                     ipBuf = new IntPtr(pRecieve);
+                    resp = (PRINT_DATATRANSFER_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_DATATRANSFER_RSP));
                 }
             }
-
-            resp = (PRINT_DATATRANSFER_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_DATATRANSFER_RSP));
 
             if (resp.Result == (uint)CMD_RESULT.NORMAL)
             {
@@ -1051,10 +1049,9 @@ namespace cocodori
                 fixed (byte* pRecieve = buffer)
                 {
                     ipBuf = new IntPtr(pRecieve);
+                    resp = (PRINT_END_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_END_RSP));
                 }
             }
-
-            resp = (PRINT_END_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_END_RSP));
 
             InternalStatus.bPrinting = false;
 
@@ -1078,10 +1075,9 @@ namespace cocodori
                 fixed (byte* pRecieve = buffer)
                 {
                     ipBuf = new IntPtr(pRecieve);
+                    resp = (PRINT_ABORT_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_ABORT_RSP));
                 }
             }
-
-            resp = (PRINT_ABORT_RSP)Marshal.PtrToStructure(ipBuf, typeof(PRINT_ABORT_RSP));
 
             InternalStatus.bPrinting = false;
 
@@ -1090,7 +1086,8 @@ namespace cocodori
 
         /// <summary>
         /// Any status response while bStartPrintflg is false sends the start request from startreq.
-        /// In watch mode with a job running, it sends the next chunk instead.
+        /// With a job running, in watch mode or once a stop is requested, it calls PrintDataTransfer
+        /// instead: the next chunk or the abort.
         /// </summary>
         internal static bool Receive_StatustRsp(byte[] buffer, uint bytesRead)
         {
@@ -1104,10 +1101,9 @@ namespace cocodori
                 fixed (byte* pRecieve = buffer)
                 {
                     ipBuf = new IntPtr(pRecieve);
+                    resp = (STATUS_RSP)Marshal.PtrToStructure(ipBuf, typeof(STATUS_RSP));
                 }
             }
-
-            resp = (STATUS_RSP)Marshal.PtrToStructure(ipBuf, typeof(STATUS_RSP));
 
             InternalStatus.bEnabele = true;
             SetInternalStatus(resp);
@@ -1121,7 +1117,7 @@ namespace cocodori
                 //Print start command sent when printer printing state is "ready"
                 ret = Send_PrintStartReq(startreq.PrintEnergy, startreq.Tempfactor, startreq.MaxDot, startreq.Width, startreq.Height, startreq.MotorCurrent, startreq.PrintEnergy2, startreq.Tempfactor2, startreq.Roller);
             }
-            else if (bWatchStatus != false
+            else if ((bWatchStatus != false || bStopPrintflg)
              && InternalStatus.bPrinting == true)
             {
                 ret = PrintDataTransfer();      //Continuing Data transfer
@@ -1157,17 +1153,17 @@ namespace cocodori
         {
             bool ret = false;
             IntPtr ipBuf;
+            COMMONHEADER resp;
 
             unsafe
             {
                 fixed (byte* pReceive = buffer)
                 {
                     ipBuf = new IntPtr(pReceive);
+                    // Read while the buffer is pinned, as in every Receive_ handler.
+                    resp = (COMMONHEADER)Marshal.PtrToStructure(ipBuf, typeof(COMMONHEADER));
                 }
             }
-
-            COMMONHEADER resp;
-            resp = (COMMONHEADER)Marshal.PtrToStructure(ipBuf, typeof(COMMONHEADER));
 
             switch (resp.Id)
             {
