@@ -106,10 +106,11 @@ int SetupDiEnumDeviceInterfaces(void *set, void *devinfo, const unsigned char *g
 
 int SetupDiGetDeviceInterfaceDetail(void *set, SP_DEVICE_INTERFACE_DATA *data, unsigned char *detail, int size, int *required, void *devinfo)
 {
-    int need = 4 + (int)strlen(device_path()) + 1;
+    const char *path = device_path();
+    int need = 4 + (int)strlen(path) + 1;
     if (required) *required = need;
     if (!detail || size < need) return 0;
-    memcpy(detail + 4, printer_path, need - 4);
+    memcpy(detail + 4, path, need - 4);
     return 1;
 }
 
