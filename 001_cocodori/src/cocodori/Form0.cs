@@ -16,7 +16,6 @@ using System.Windows.Forms.VisualStyles;
 
 namespace cocodori
 {
-// ::COMMENT-S::01.02.03.01.05. Form0
 /// <summary>
 /// Form0
 /// 
@@ -26,8 +25,6 @@ namespace cocodori
 /// </summary>
 public class Form0 : System.Windows.Forms.Form
 {
-    // ::COMMENT-E::
-
     /// <summary> 
     /// 必要なデザイナ変数です。
     /// </summary>
@@ -199,7 +196,6 @@ public class Form0 : System.Windows.Forms.Form
         WM_TASK
     };
 
-    // ::COMMENT-S::01.02.03.01.06. HotKeyクラス
     public class HotKey : IDisposable
     {
         //ホットキーが押されたときの処理
@@ -320,13 +316,11 @@ public class Form0 : System.Windows.Forms.Form
             }
         }
     }
-    // ::COMMENT-E::
 
     // ホットキー
     public static HotKey bmpHotKey;
     public static HotKey txtHotKey;
 
-    // ::COMMENT-S::01.02.03.01.07. Form0
     /// <summary>
     /// デフォルトのコンストラクタ
     /// 
@@ -335,8 +329,6 @@ public class Form0 : System.Windows.Forms.Form
     public Form0(
     )
     {
-        // ::COMMENT-E::
-
         InitializeComponent();
 
         String clArg = GetCommandLine(2);//第二引数※「--afterupdate」
@@ -352,7 +344,6 @@ public class Form0 : System.Windows.Forms.Form
 
         cocodori.Properties.Settings.Default.Reload();
 
-        // ::COMMENT-S::01.02.03.01.08. Form0
         // アップデート後の初回起動の場合、ダイアログを表示する
         if (startUpFlg)
         {
@@ -394,21 +385,14 @@ public class Form0 : System.Windows.Forms.Form
                 }
             }
         }
-        // ::COMMENT-E::
 
-        // ::COMMENT-S::01.02.03.01.09. Form0
         // ■フォームの全てを非表示で開いておく(※スレッド処理では、下限が閾値を下回ると、フォームが存在しないと判定され除去されるため。)
         // ※原因究明は、フォームレベルでの解決法を見つけるか、mainclassに修正を入れないと解決しない
         Form1.FormArray[5] = new Form6();
 
-        // ::COMMENT-E::
-
-        // ::COMMENT-S::01.02.03.02.02. Form0(HotKeySetup)
         // ■グローバルホットキー
         HotKeySet();
-        // ::COMMENT-E::
 
-        // ::COMMENT-S::01.02.03.01.10. Form0
         // ■USB抜差監視
         Dev.OpenDevice(this.Handle);
 
@@ -431,9 +415,7 @@ public class Form0 : System.Windows.Forms.Form
                 FontList.Add(ff.Name);
             }
         }
-        // ::COMMENT-E::
 
-        // ::COMMENT-S::01.02.03.01.11. Form0
         // ※アップデート後は更新状況確認のために、アプリケーションを立ち上げて終了する前にする。
         if (startUpFlg && Form1.FormArray[5] != null)
         {
@@ -452,7 +434,6 @@ public class Form0 : System.Windows.Forms.Form
             // ■常駐表示
             HistoryChangeForm();
         }
-        // ::COMMENT-E::
     }
 
     public static String GetCommandLine(uint argNo)
@@ -491,7 +472,6 @@ public class Form0 : System.Windows.Forms.Form
         }
     }
 
-    // ::COMMENT-S::01.02.03.01.12. Form0
     protected override void WndProc(ref System.Windows.Forms.Message m)
     {
         // Brings existing windows forward before opening or re-activating history.
@@ -509,8 +489,6 @@ public class Form0 : System.Windows.Forms.Form
         // Every message, handled or not, still reaches base.WndProc.
         base.WndProc(ref m);
     }
-
-    // ::COMMENT-E::
 
     private enum VIEWMODE : int
     {
@@ -568,7 +546,7 @@ public class Form0 : System.Windows.Forms.Form
         }
     }
 
-    // 01.02.03.03. コンテキストメニュー スクリーンショット
+    // コンテキストメニュー スクリーンショット
     private void BMP_Click(object sender, EventArgs e)
     {
         try
@@ -596,7 +574,6 @@ public class Form0 : System.Windows.Forms.Form
     private void HistoryChangeForm(
     )
     {
-        // ::COMMENT-S::01.02.03.01.13. Form0
         // ●密結合ですので、要注意。「0」が「履歴フォーム」の配列位置です。
         for (int i = 0; i < 10; i++)
         {
@@ -608,16 +585,13 @@ public class Form0 : System.Windows.Forms.Form
                 return;
             }
         }
-        // ::COMMENT-E::
 
-        // ::COMMENT-S::01.02.03.01.14. Form0
         Form1.FormArray[0] = new Form1();
         Form1.FormArray[0].Show();
-        // ::COMMENT-E::
 
         Form6.ReqActiveWindows(Form1.FormArray[0]);
     }
-    // 01.02.03.04. ファイルメニュー 履歴画面
+    // ファイルメニュー 履歴画面
     private void Main_Click(object sender, EventArgs e)
     {
         try
@@ -629,12 +603,11 @@ public class Form0 : System.Windows.Forms.Form
             ErrCodeMessage("F0-4", ex);
         }
     }
-    // 01.02.03.05. ファイルメニュー 設定
+    // ファイルメニュー 設定
     private void Set_Click(object sender, EventArgs e)
     {
         try
         {
-            // ::COMMENT-S::01.02.03.06. ファイルメニュー 設定
             // 設定画面を開いている場合
             if (Form6.GetSettingStatus())
             {
@@ -648,14 +621,13 @@ public class Form0 : System.Windows.Forms.Form
                 Form1.FormArray[5].Show();
                 Form6.ReqActiveWindows(Form1.FormArray[5]);
             }
-            // ::COMMENT-E::
         }
         catch (Exception ex)
         {
             ErrCodeMessage("F0-5", ex);
         }
     }
-    // 01.02.03.06. ファイルメニュー 製品情報
+    // ファイルメニュー 製品情報
     private void UpDate_Click(object sender, EventArgs e)
     {
         try {
@@ -678,7 +650,7 @@ public class Form0 : System.Windows.Forms.Form
         }
 
     }
-    // 01.02.03.07. ファイルメニュー 終了
+    // ファイルメニュー 終了
     private void End_Click(object sender, EventArgs e)
     {
         // 保存先を再設定するするかどうか
@@ -699,7 +671,6 @@ public class Form0 : System.Windows.Forms.Form
         Application.Exit();
     }
 
-    // ::COMMENT-S::01.02.03.09. HotKeySetup
     /// <summary>
     /// PrintScreen 押下時の処理
     /// </summary>
@@ -719,10 +690,8 @@ public class Form0 : System.Windows.Forms.Form
         }
     }
 
-    // ::COMMENT-S::01.02.03.10. BmpCaptureChangeForm
     public static void BmpCaptureChangeForm()
     {
-        // ::COMMENT-S::01.02.03.11. BmpCaptureChangeForm
         // ■他実行中なら何もしない。
         // ●密結合ですので、要注意。「1」がスクリーンショットです。(※配列指定)
         for (int i = 0; i < 10; i++)
@@ -739,9 +708,7 @@ public class Form0 : System.Windows.Forms.Form
                 return;
             }
         }
-        // ::COMMENT-E::
 
-        // ::COMMENT-S::01.02.03.12. BmpCaptureChangeForm
         // ■常駐中の履歴フォームを消す
         if (Form1.FormArray[0] != null)
         {
@@ -765,9 +732,7 @@ public class Form0 : System.Windows.Forms.Form
         Form1.FormArray[1] = new Form2();
         // Slot 1 holds the capture form. ActiveWindow does not raise this slot in BMP/TXT mode.
         Form1.FormArray[1].Show();
-        // ::COMMENT-E::
     }
-    // ::COMMENT-E::
 
     /// <summary>
     /// ※restoreじゃなく、show、formborder、topmostなどを状況に合わせて出し分けたい。
@@ -821,10 +786,8 @@ public class Form0 : System.Windows.Forms.Form
         }
     }
 
-    // ::COMMENT-S::01.02.03.10. Form0(TxtPreviewChangeForm)
     public static void TxtPreviewChangeForm()
     {
-        // ::COMMENT-S::01.02.03.11. Form0(TxtPreviewChangeForm)
         // ●密結合ですので、要注意。「1」がスクリーンショットです。
         for (int i = 0; i < 10; i++)
         {
@@ -837,7 +800,6 @@ public class Form0 : System.Windows.Forms.Form
                 return;
             }
         }
-        // ::COMMENT-E::
         string clip_text = Clipboard.GetText();
 
         // Both conditions test for empty text. A clipboard without text also arrives here as an
@@ -1013,7 +975,6 @@ public class Form0 : System.Windows.Forms.Form
             }
         }
 
-        // ::COMMENT-S::01.02.03.12. BmpCaptureChangeForm
         // ■常駐中の履歴フォームを消す
         if (Form1.FormArray[0] != null)
         {
@@ -1034,10 +995,8 @@ public class Form0 : System.Windows.Forms.Form
         Form1.FormArray[6] = new Form7();
         // Slot 6 is one of the slots ActiveWindow raises in TXT mode.
         Form1.FormArray[6].Show();
-        // ::COMMENT-E::
     }
 
-    // ::COMMENT-S::01.02.03.14. Form0(HotKeySetup)
     /// <summary>
     /// PrintScreen 押下時の処理
     /// </summary>
@@ -1055,10 +1014,8 @@ public class Form0 : System.Windows.Forms.Form
             ErrCodeMessage("F0-8", ex);
         }
     }
-    // ::COMMENT-E::
     public static void HotKeySet()
     {
-        // ::COMMENT-S::01.02.03.15. Form0(HotKeySetup)
         cocodori.Properties.Settings.Default.Reload();
 
 
@@ -1135,7 +1092,6 @@ public class Form0 : System.Windows.Forms.Form
         }
 
         txtHotKey.hotKeyPush += new EventHandler(txtHotKey_HotKeyPush);
-        // ::COMMENT-E::
     }
 
     private void contextMenuStrip1_Opened(object sender, EventArgs e)
@@ -1156,7 +1112,6 @@ public class Form0 : System.Windows.Forms.Form
     {
         DialogResult cancelCount = DialogResult.OK;
 
-        // ::COMMENT-S::01.02.03.08. メッセージ
         if (!Form1.InitForm1)
         {
             // Concatenating ex calls ToString, so the full exception text including the stack
@@ -1167,12 +1122,10 @@ public class Form0 : System.Windows.Forms.Form
         {
             //未初期化(Form0画面)では、常駐のエラーメッセージは何もしない。
         }
-        // ::COMMENT-E::
 
         return cancelCount;
     }
 
 }
-// ::COMMENT-E::
 
 }
