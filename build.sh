@@ -7,8 +7,8 @@ export MONO_IOMAP=all
 dotnet build cocodori.sln -nologo -v q
 mkdir -p bin/x86
 cp bin/x64/dpinst.exe bin/x86/
-cp 002_InstDrv/usbinst.inf bin/x64/
-cp 002_InstDrv/usbinst.inf bin/x86/
+cp InstDrv/usbinst.inf bin/x64/
+cp InstDrv/usbinst.inf bin/x86/
 gcc -shared -fPIC -O2 -Wall -o bin/win32.so stubs/win32/win32.c -lpthread
 for dir in bin bin/tests; do
 	for name in user32.dll USER32.DLL User32.dll user32 setupapi.dll kernel32.dll winusb.dll; do
