@@ -301,7 +301,7 @@ public class Form0 : System.Windows.Forms.Form
                 base.WndProc(ref m);
 
                 //押されたのがWM_HOTKEYならproc()を行う
-                if (m.Msg == WM_HOTKEY && ((IntPtr)m.WParam).ToInt32() == id) proc();
+                if (m.Msg == WM_HOTKEY && m.WParam.ToInt32() == id) proc();
             }
 
             /// <summary>
@@ -331,12 +331,12 @@ public class Form0 : System.Windows.Forms.Form
     {
         InitializeComponent();
 
-        String clArg = GetCommandLine(2);//第二引数※「--afterupdate」
+        String clArg = GetCommandLine(Program.argcNum);//第二引数※「--afterupdate」
 
         bool startUpFlg = false;
         // Upgrade copies user settings from the previous version's config and must precede Reload
-        // below. It runs only when the first argument matched ARGSARRAY[0].
-        if (clArg == Program.ARGSARRAY[0].ToString())
+        // below. It runs only when the first argument is Inst.
+        if (clArg == Program.ARGSARRAY[(int)Program.STARTUP.INST])
         {
             startUpFlg = true;
             cocodori.Properties.Settings.Default.Upgrade();
@@ -423,9 +423,9 @@ public class Form0 : System.Windows.Forms.Form
             Form1.FormArray[5].Show();
         }
         // ■バージョンダウンか製品を最新にする場合
-        else if (clArg == Program.ARGSARRAY[1].ToString())
+        else if (clArg == Program.ARGSARRAY[(int)Program.STARTUP.TASK])
         {
-            // ARGSARRAY[1] starts with no visible window, though hotkeys, device monitoring and
+            // Task starts with no visible window, though hotkeys, device monitoring and
             // auto-start were already set up above.
             return;
         }
@@ -455,9 +455,9 @@ public class Form0 : System.Windows.Forms.Form
             {
                 // Only the three ARGSARRAY values are passed back. Any other argument yields null,
                 // and an index past the end yields "".
-                if (commandParam[argNo] == Program.ARGSARRAY[0].ToString()) return commandParam[argNo];
-                if (commandParam[argNo] == Program.ARGSARRAY[1].ToString()) return commandParam[argNo];
-                if (commandParam[argNo] == Program.ARGSARRAY[2].ToString()) return commandParam[argNo];
+                if (commandParam[argNo] == Program.ARGSARRAY[(int)Program.STARTUP.INST]) return commandParam[argNo];
+                if (commandParam[argNo] == Program.ARGSARRAY[(int)Program.STARTUP.TASK]) return commandParam[argNo];
+                if (commandParam[argNo] == Program.ARGSARRAY[(int)Program.STARTUP.UINS]) return commandParam[argNo];
                 return null;
             }
 
@@ -480,7 +480,7 @@ public class Form0 : System.Windows.Forms.Form
             ActiveWindow((int)VIEWMODE.HISTORY);
             HistoryChangeForm();
         }
-        else if (m.Msg == 0x0219 /* WM_DEVICECHANGE */)
+        else if (m.Msg == DeviceManagement.WM_DEVICECHANGE)
         {
             // USB接続/解除のイベント
             Dev.OnDeviceChange(m);

@@ -75,8 +75,8 @@ namespace cocodori
         private uint		mPrintNum	 =1;			// 印刷回数
         private uint		mFontNum	 =18;			// フォントサイズ
         private string		mFontName	 ="ＭＳ ゴシック";	// フォント名
-        private uint		mFixedMax	 =250;			// 定形用紙Max
-        private uint		mFixedMin	 =40;			// 定形用紙Min
+        private uint		mFixedMax	 =MAX_PAPER_LENGTH;			// 定形用紙Max
+        private uint		mFixedMin	 =MIN_PAPER_LENGTH;			// 定形用紙Min
         /// <summary>
         /// 1 (SNAPSHOT.OFF) selects the length-limited path in preview() and Create1bppImage, and 0
         /// (SNAPSHOT.ON) selects the other.
@@ -209,7 +209,7 @@ namespace cocodori
                 GetDefaultReload();
 
                 // 200 x 200 is the lens size; EXpaint centres on (100, 100) within it.
-                mEXcanvas	= new Bitmap( 200, 200 );
+                mEXcanvas	= new Bitmap( Constraint.ex_size, Constraint.ex_size );
 
                 //ダイレクト入力モード
                 if(ReadText == "")
@@ -351,8 +351,8 @@ namespace cocodori
             // The larger ratio wins, so both sides fit within 320 preview pixels and the aspect
             // ratio is kept. With a 250 limit, pictureBox2 is 600 x 2000, which gives ratios of
             // 1.875 and 6.25. The rate of 6.25 shrinks it to 96 x 320.
-            cx = ((double)form_debug.pictureBox2.Width / 320);
-            cy = ((double)form_debug.pictureBox2.Height / 320);
+            cx = ((double)form_debug.pictureBox2.Width / DEFAULT_PREVIEW_WIDTH);
+            cy = ((double)form_debug.pictureBox2.Height / DEFAULT_PREVIEW_HEIGHT);
 
             double value;
 
@@ -403,12 +403,12 @@ namespace cocodori
                 form_debug.pictureBox1.Width	= PRINTAREA_X;
                 form_debug.pictureBox1.Top		= form_debug.pictureBox2.Top  + HEADBLANK;
                 // form_debug.pictureBox1 is placed inside form_debug.pictureBox2, shifted down by
-                // HEADBLANK (36) and across by PAPER_REAL_WIDTH (12). Divide_preview repeats these
-                // two offsets as literals, so they must change together.
+                // HEADBLANK (36) and across by PAPER_REAL_WIDTH (12). Divide_preview scales the same
+                // two offsets.
                 form_debug.pictureBox1.Left		= form_debug.pictureBox2.Left + PAPER_REAL_WIDTH;
 
                 //高さを可変にしたため、一時的に大きなサイズの画像で描画する。
-                if( 1 == mShot )
+                if( (int)SNAPSHOT.OFF == mShot )
                     pic = new Bitmap(PRINTAREA_X, 1888);
                 else
                     pic = new Bitmap(form_debug.pictureBox4.Width, form_debug.pictureBox4.Height - 112);
@@ -437,7 +437,7 @@ namespace cocodori
                 //------------------------------------------------------------
                 //	定型ならば描画todebug
                 //------------------------------------------------------------
-                if(1==mShot)
+                if((int)SNAPSHOT.OFF==mShot)
                   form_debug.pictureBox1.Height = mPrintCanvas.Height;
                 else
                 {
@@ -562,10 +562,10 @@ namespace cocodori
                 pictureBox5.Location	= new Point(pictureBox14.Left + pictureBox14.Width  , pictureBox14.Top - 22);
                 pictureBox6.Location	= new Point(pictureBox14.Left, pictureBox14.Top - 22);
                 pictureBox6.Width		= pictureBox14.Width;
-                // The 12 and 36 are PAPER_REAL_WIDTH and HEADBLANK from preview(), divided by the
-                // same rate, with 0.5 added to round to the nearest pixel.
-                pictureBox1.Location	= new Point((int)(pictureBox14.Left + ( 12 / rate) + 0.5),
-                                                    (int)(pictureBox14.Top + ( (36) / rate) + 0.5));
+                // PAPER_REAL_WIDTH and HEADBLANK, the offsets of preview(), divided by the same
+                // rate, with 0.5 added to round to the nearest pixel.
+                pictureBox1.Location	= new Point((int)(pictureBox14.Left + ( PAPER_REAL_WIDTH / rate) + 0.5),
+                                                    (int)(pictureBox14.Top + ( (HEADBLANK) / rate) + 0.5));
                 pictureBox1.Width		= (int)((double)form_debug.pictureBox1.Width / rate ) ;
                 pictureBox1.Height		= (int)((double)form_debug.pictureBox1.Height / rate) ;
 
@@ -574,9 +574,9 @@ namespace cocodori
                 pictureBox17.Location	= new Point(pictureBox14.Left + pictureBox14.Width, pictureBox14.Top + 2);
                 pictureBox17.Height		= pictureBox14.Height;
 
-                // mCanvas is four times the on-screen preview, and EXpaint multiplies the cursor
-                // position by the same 4, so the two factors have to match.
-                mCanvas					= new Bitmap(pictureBox1.Width*4,pictureBox1.Height*4);
+                // mCanvas is CANVAS_MAG times the on-screen preview, and EXpaint multiplies the
+                // cursor position by the same factor.
+                mCanvas					= new Bitmap(pictureBox1.Width*CANVAS_MAG,pictureBox1.Height*CANVAS_MAG);
             }
             catch(Exception ex)
             {
@@ -634,26 +634,26 @@ namespace cocodori
                 }
 
                 int mHigh;
-                if(mShot == 1)
+                if(mShot == (int)SNAPSHOT.OFF)
                 {
                     mHigh = mPrintHigh;
-                    // Lengths become rows at 8 per millimetre after 14 is taken off. With
+                    // Lengths become rows at 8 per millimetre after BLANK (14) is taken off. With
                     // mFixedMax at its ceiling of 250, the cap is (250 - 14) * 8 = 1888 rows, the
                     // height of the scratch bitmap preview() draws on. So while the limits stay
                     // within 40..250 and min ≤ max, the rows read below stay inside imgData, and
                     // subtracting 14 from these unsigned values stays positive.
-                    if( (mFixedMax-14)*8 < mPrintHigh )
+                    if( (mFixedMax-BLANK)*8 < mPrintHigh )
                     {
-                        mPrintHigh = ((int)mFixedMax-14) * 8;
+                        mPrintHigh = ((int)mFixedMax-BLANK) * 8;
                     }				
 
                     // The minimum is tested against mHigh, the unclamped text height, and is
                     // applied after the maximum. Short text is therefore padded to (mFixedMin -
                     // 14) * 8 rows, which is 208 rows at the floor of 40. If the minimum ever
                     // exceeded the maximum, the minimum would win.
-                    if( (mFixedMin-14)*8 > mHigh )
+                    if( (mFixedMin-BLANK)*8 > mHigh )
                     {
-                        mPrintHigh = ((int)mFixedMin-14) * 8;
+                        mPrintHigh = ((int)mFixedMin-BLANK) * 8;
                     }
                 }
                 else
@@ -741,10 +741,10 @@ namespace cocodori
               gra.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
               gra.FillRectangle(Brushes.White, 0,0, mEXcanvas.Width, mEXcanvas.Height);
-              // Shifts mCanvas so the pixel under the cursor, scaled by 4, lands at (100, 100),
-              // the centre of the 200 x 200 mEXcanvas. For a cursor at (30, 50) the image is drawn
-              // at (-20, -100), which puts mCanvas pixel (120, 200) at the centre.
-              gra.DrawImage(mCanvas, -((point.X) * 4 - 100), -((point.Y) * 4 - 100), mCanvas.Width, mCanvas.Height);
+              // Shifts mCanvas so the pixel under the cursor, scaled by CANVAS_MAG (4), lands at
+              // (100, 100), the centre of the 200 x 200 mEXcanvas. For a cursor at (30, 50) the image
+              // is drawn at (-20, -100), which puts mCanvas pixel (120, 200) at the centre.
+              gra.DrawImage(mCanvas, -((point.X) * CANVAS_MAG - 100), -((point.Y) * CANVAS_MAG - 100), mCanvas.Width, mCanvas.Height);
             }
             catch(Exception ex)
             {
@@ -866,7 +866,7 @@ namespace cocodori
                     // In this mode mPrintCanvas is already the 1bpp output of Create1bppImage. In
                     // the other mode preview() replaced it with a 32bpp composite, so that image
                     // goes through Form5.Create1bppImage first.
-                    if(mShot == 1)
+                    if(mShot == (int)SNAPSHOT.OFF)
                         PrintWindow.PrintImage	= mPrintCanvas;
                     else
                         PrintWindow.PrintImage = Form5.Create1bppImage(mPrintCanvas, 1.0f);
@@ -1111,10 +1111,10 @@ namespace cocodori
                     {
                         mFixedMax --;
                         userControl22.textBox1.Text	= mFixedMax.ToString();
-                        // 1 is SizeMode.MAX. Stepping the maximum below the minimum is undone
+                        // Stepping the maximum below the minimum is undone
                         // here: with both at 60, Down gives 59 and Check_Size raises it back to
                         // 60.
-                        Check_Size(1);
+                        Check_Size((int)SizeMode.MAX);
                         FocusPictureBox1();
                     }
             }
@@ -1159,7 +1159,7 @@ namespace cocodori
                 {
                     mFixedMax ++;
                     userControl22.textBox1.Text	= mFixedMax.ToString();
-                    Check_Size(1);
+                    Check_Size((int)SizeMode.MAX);
                     FocusPictureBox1();
                 }
             }
@@ -1186,7 +1186,7 @@ namespace cocodori
                 {
                     mFixedMin --;
                     userControl23.textBox1.Text	= mFixedMin.ToString();
-                    Check_Size(2);
+                    Check_Size((int)SizeMode.MIN);
                     FocusPictureBox1();
                 }
             }
@@ -1230,9 +1230,8 @@ namespace cocodori
                 {
                     mFixedMin ++;
                     userControl23.textBox1.Text	= mFixedMin.ToString();
-                    // 2 is SizeMode.MIN. A minimum stepped above the maximum is pulled back down
-                    // to the maximum.
-                    Check_Size(2);
+                    // A minimum stepped above the maximum is pulled back down to the maximum.
+                    Check_Size((int)SizeMode.MIN);
                     FocusPictureBox1();
                 }
             }
@@ -1842,7 +1841,7 @@ namespace cocodori
         {
             try
             {
-                Check_Size(1);
+                Check_Size((int)SizeMode.MAX);
             }
             catch(Exception ex)
             {
@@ -1855,7 +1854,7 @@ namespace cocodori
         {
             try
             {
-                Check_Size(2);
+                Check_Size((int)SizeMode.MIN);
             }
             catch(Exception ex)
             {
@@ -1865,7 +1864,7 @@ namespace cocodori
 
         /// <summary>
         /// Commits a typed paper-length limit. mode is a SizeMode value: callers pass either
-        /// mSizeChenge, or 1 (MAX) and 2 (MIN) from the arrow and Leave handlers. Called with NONE,
+        /// mSizeChenge, or MAX and MIN from the arrow and Leave handlers. Called with NONE,
         /// it only resets mSizeChenge.
         /// </summary>
         private void Check_Size(int mode)
@@ -2146,7 +2145,7 @@ namespace cocodori
 
 
                 // true=定形：false=連続
-                if(mShot == 1)
+                if(mShot == (int)SNAPSHOT.OFF)
                 {
                     //定形
                     iShotMode	= (int)SNAPSHOT.OFF;
@@ -2318,8 +2317,7 @@ namespace cocodori
             {
             string space = " ";
             // Shows the length at 8 rows per mm with one decimal, so a height of 2000 reads 250.0.
-            // The 75 is a fixed width with the same value as PAPER_WIDTH.
-            label1.Text = space + Form6.GetThermalPaper()+ space + space + "75" + space +"x" + space + (((double)(form_debug.pictureBox2.Height) / 8.0f)).ToString("F1") + space + "mm";
+            label1.Text = space + Form6.GetThermalPaper()+ space + space + PAPER_WIDTH + space +"x" + space + (((double)(form_debug.pictureBox2.Height) / 8.0f)).ToString("F1") + space + "mm";
             }
             catch(Exception ex)
             {
