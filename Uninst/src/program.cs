@@ -75,8 +75,6 @@ namespace Uninst
             {
                 // Startupフォルダにあるこのプログラムのショートカットのパスを取得する
                 bool bAutoStartUp = false;
-                Assembly myAsm = Assembly.GetEntryAssembly();
-                string myDir = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
                 string myPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
                 // The shortcut is looked for only in the current user's Startup folder, under
                 // LinkFile plus ".lnk".

@@ -228,7 +228,7 @@ namespace cocodori
           // The header size counts the fixed part plus the name in two-byte characters, so 32
           // bytes are taken off and the rest is halved. For example, a dbch_size of 112 gives (112
           // - 32) / 2 = 40 characters, and the array gets 41 entries.
-          stringSize = Convert.ToInt32((devBroadcastHeader.dbch_size - 32) / 2);              //デバイス名の文字数をセットして、
+          stringSize = (devBroadcastHeader.dbch_size - 32) / 2;              //デバイス名の文字数をセットして、
           devBroadcastDeviceInterface.dbcc_name = new char[stringSize + 1];                   //配列に変換。
           Marshal.PtrToStructure(m.LParam, devBroadcastDeviceInterface);
           Guid devBroadcast = new Guid(devBroadcastDeviceInterface.dbcc_classguid);

@@ -453,7 +453,7 @@ namespace cocodori
                   copy_gra.DrawImage(mPrintCanvas, 0, SHOTON_IMG_TOP, mPrintCanvas.Width, mPrintCanvas.Height);
                   mPrintCanvas = copy;
                 }
-                form_debug.pictureBox1.Image	= (Image)mPrintCanvas.Clone(); ;
+                form_debug.pictureBox1.Image	= (Image)mPrintCanvas.Clone();
 
                 form_debug.pictureBox2.Width	= 600;
                 // pictureBox2 is 112 rows taller than the print area. LabelThermalPaper divides
@@ -539,12 +539,12 @@ namespace cocodori
                 int center_y = 262;
                 // pictureBox14 is centred on (211, 262). When the scaled size is 320 x 320 it
                 // lands at (51, 102), its designer position.
-                int distance_x = (int)(center_x - ((double)(form_debug.pictureBox2.Width / rate)/2));
-                int distance_y = (int)(center_y - ((double)(form_debug.pictureBox2.Height / rate )/2));
+                int distance_x = (int)(center_x - ((form_debug.pictureBox2.Width / rate)/2));
+                int distance_y = (int)(center_y - ((form_debug.pictureBox2.Height / rate )/2));
 
                 pictureBox14.Location	= new Point(distance_x, distance_y);
-                pictureBox14.Width		= (int)((double)form_debug.pictureBox2.Width / rate);
-                pictureBox14.Height		= (int)((double)form_debug.pictureBox2.Height / rate );
+                pictureBox14.Width		= (int)(form_debug.pictureBox2.Width / rate);
+                pictureBox14.Height		= (int)(form_debug.pictureBox2.Height / rate );
 
                 Bitmap bmp = new Bitmap(pictureBox14.Width , 34);
                 Graphics gra = Graphics.FromImage(bmp);
@@ -566,8 +566,8 @@ namespace cocodori
                 // rate, with 0.5 added to round to the nearest pixel.
                 pictureBox1.Location	= new Point((int)(pictureBox14.Left + ( PAPER_REAL_WIDTH / rate) + 0.5),
                                                     (int)(pictureBox14.Top + ( (HEADBLANK) / rate) + 0.5));
-                pictureBox1.Width		= (int)((double)form_debug.pictureBox1.Width / rate ) ;
-                pictureBox1.Height		= (int)((double)form_debug.pictureBox1.Height / rate) ;
+                pictureBox1.Width		= (int)(form_debug.pictureBox1.Width / rate ) ;
+                pictureBox1.Height		= (int)(form_debug.pictureBox1.Height / rate) ;
 
                 pictureBox16.Location	= new Point(pictureBox14.Left + 2, pictureBox14.Top + pictureBox14.Height );
                 pictureBox16.Width		= pictureBox14.Width ;
@@ -2227,8 +2227,7 @@ namespace cocodori
                 userControl24.textBox1.ImeMode = ImeMode.Disable;
 
                 //編集ボタンをグレー色にする
-                Image bmp_tmp = global::cocodori.Properties.Resources.btn_henshu_nor;
-                Form6.ChageGrayIcon(Form6.GRAY_METHOD.TO_GRAY, pictureBox9, bmp_tmp);
+                Form6.ChageGrayIcon(Form6.GRAY_METHOD.TO_GRAY, pictureBox9, global::cocodori.Properties.Resources.btn_henshu_nor);
             }
             catch(Exception ex)
             {
@@ -2249,7 +2248,7 @@ namespace cocodori
                 // empty.
                 if( Form1.FormArray[6] != null )
                 {
-                    Form frm = (Form)Form1.FormArray[6];
+                    Form frm = Form1.FormArray[6];
                     mReqChangePaper = true;
 
                     frm.Invalidate();
@@ -2277,10 +2276,7 @@ namespace cocodori
                         if(!TextChaged)
                             textBox1.Text= DeleteCRLFString(mRirekiReBuff);
                         else
-                        {
-                            String temp = textBox1.Text;
-                            textBox1.Text= DeleteCRLFString(temp);
-                        }
+                            textBox1.Text= DeleteCRLFString(textBox1.Text);
 
                     }
                     else

@@ -739,7 +739,7 @@ namespace cocodori
                 // host byte order, little-endian on Windows x86/x64.
                 fixed (byte* pSend = sendbuf)
                 {
-                    *(MODE_RESET_REQ*)pSend = (MODE_RESET_REQ)preq;
+                    *(MODE_RESET_REQ*)pSend = preq;
                 }
             }
 
@@ -773,7 +773,7 @@ namespace cocodori
             {
                 fixed (byte* pSend = sendbuf)
                 {
-                    *(PRINT_START_REQ*)pSend = (PRINT_START_REQ)preq;
+                    *(PRINT_START_REQ*)pSend = preq;
                 }
             } //Request to send
 
@@ -806,7 +806,7 @@ namespace cocodori
             {
                 fixed (byte* pSend = sendbuf)
                 {
-                    *(PRINT_DATATRANSFER_REQ*)pSend = (PRINT_DATATRANSFER_REQ)preq;
+                    *(PRINT_DATATRANSFER_REQ*)pSend = preq;
                 }
             }     //Print data transfer request
 
@@ -853,7 +853,7 @@ namespace cocodori
             {
                 fixed (byte* pSend = sendbuf)
                 {
-                    *(PRINT_END_REQ*)pSend = (PRINT_END_REQ)preq;
+                    *(PRINT_END_REQ*)pSend = preq;
                 }
             }                                                   //Print end request
 
@@ -878,7 +878,7 @@ namespace cocodori
             {
                 fixed (byte* pSend = sendbuf)
                 {
-                    *(PRINT_ABORT_REQ*)pSend = (PRINT_ABORT_REQ)preq;
+                    *(PRINT_ABORT_REQ*)pSend = preq;
                 }
             }                                                   //print abort request
 
@@ -904,7 +904,7 @@ namespace cocodori
             {
                 fixed (byte* pSend = sendbuf)
                 {
-                    *(STATUS_REQ*)pSend = (STATUS_REQ)preq;
+                    *(STATUS_REQ*)pSend = preq;
                 }
             }                                                   //status request
 
@@ -943,9 +943,6 @@ namespace cocodori
             {
                 Ver = resp;
             }
-
-            String FWVer;
-            FWVer = FWVersionString;
 
             printdev.CloseUSBDevice();
 
