@@ -337,7 +337,7 @@ namespace cocodori
       DEV_BROADCAST_DEVICEINTERFACE devBroadcastDeviceInterface = new DEV_BROADCAST_DEVICEINTERFACE();
       IntPtr devBroadcastDeviceInterfaceBuffer = IntPtr.Zero;
       Int32 size = 0;
-      bool isOut;
+      bool bRet;
 
       try
       {
@@ -354,14 +354,14 @@ namespace cocodori
             DEVICE_NOTIFY_WINDOW_HANDLE);
         Marshal.PtrToStructure(devBroadcastDeviceInterfaceBuffer, devBroadcastDeviceInterface);
 
-        // A zero handle means registration failed. isOut is true only on success.
+        // A zero handle means registration failed.
         if (deviceNotificationHandle == IntPtr.Zero)
         {
-          isOut = false;
+          bRet = false;
         }
         else
         {
-          isOut = true;
+          bRet = true;
         }
       }
       catch (Exception ex)
@@ -376,7 +376,7 @@ namespace cocodori
           Marshal.FreeHGlobal(devBroadcastDeviceInterfaceBuffer);
         }
       }
-      return isOut;
+      return bRet;
     }
 
     private void StopReceivingDeviceNotifications(IntPtr deviceNotificationHandle)

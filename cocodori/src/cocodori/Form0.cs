@@ -1110,20 +1110,20 @@ public class Form0 : System.Windows.Forms.Form
     /// </summary>
     public static DialogResult ErrCodeMessage(string errCode, Exception ex)
     {
-        DialogResult cancelCount = DialogResult.OK;
+        DialogResult result = DialogResult.OK;
 
         if (!Form1.InitForm1)
         {
             // Concatenating ex calls ToString, so the full exception text including the stack
             // trace is shown. Nothing is shown once Form1.InitForm1 is true, and OK is returned.
-            cancelCount = MessageBox.Show(errCode + ex, "エラー");
+            result = MessageBox.Show(errCode + ex, "エラー");
         }
         else
         {
             //未初期化(Form0画面)では、常駐のエラーメッセージは何もしない。
         }
 
-        return cancelCount;
+        return result;
     }
 
 }

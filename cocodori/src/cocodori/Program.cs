@@ -101,13 +101,13 @@ namespace cocodori
 		static void Main()
 		{
 			// 受け取ったコマンドラインをargsに受け取る
-			string argc = Form0.GetCommandLine( argcNum );
+			string arg = Form0.GetCommandLine( argcNum );
 			// When no argument is found at position argcNum, Main returns without showing any
 			// window.
-			if (argc != null) {
+			if (arg != null) {
 
 				// アンインストール
-				if (argc == ARGSARRAY[(int)STARTUP.UINS]) {
+				if (arg == ARGSARRAY[(int)STARTUP.UINS]) {
 					// Uninstall mode only deletes the settings file and returns before the mutex
 					// is created, so it runs even while another copy is resident.
 					UninstFunction();

@@ -1418,7 +1418,7 @@ namespace cocodori
 		//------------------------------------------------------------
 		//	フォント名が変更された場合
 		//------------------------------------------------------------
-		private void userControlComboS1_SelIndexChg()
+		private void userControlComboL21_SelIndexChg()
 		{
 			try
 			{
@@ -2402,8 +2402,7 @@ namespace cocodori
         {
             
             Bitmap	bitmap	= null;
-            // This local hides the instance field of the same name.
-            Bitmap	mPrintCanvas	= null;
+            Bitmap	printCanvas	= null;
             Graphics gra = null;
             // Static and independent of any open Form7: the text comes from the clipboard and the
             // font from saved settings after Reload. Rows past 700 are cut off. Blank text leaves
@@ -2448,10 +2447,10 @@ namespace cocodori
                 gra.DrawString(text, drawFont, Brushes.Black, drawRect, drawFormat);
 
                 //----　２値化
-                mPrintCanvas	= Create1bppImage_Get2( bitmap );
+                printCanvas	= Create1bppImage_Get2( bitmap );
 
                 //----保存----
-                mPrintCanvas.Save( filename , System.Drawing.Imaging.ImageFormat.Bmp );
+                printCanvas.Save( filename , System.Drawing.Imaging.ImageFormat.Bmp );
 
                 }
                 catch(Exception ex)
@@ -2467,8 +2466,8 @@ namespace cocodori
                     if(bitmap != null)
                         bitmap.Dispose();
 
-                    if(mPrintCanvas != null)
-                        mPrintCanvas.Dispose();
+                    if(printCanvas != null)
+                        printCanvas.Dispose();
                 }
         }
 
@@ -2498,17 +2497,17 @@ namespace cocodori
                 Marshal.Copy(bmpData.Scan0, imgData, 0, imgData.Length);
                 img.UnlockBits(bmpData);
 
-                int	mPrint0High	 = 0;
+                int	printHigh	 = 0;
 
-                mPrint0High =0;
+                printHigh =0;
                 bool flg = false;
                 for (int iy=targetHeight-1; iy >=0; iy--)
                 {
                     for (int ix=targetWidth-1; ix >=0; ix--)
                     {
-                        if( ( imgData[(iy * targetWidth + ix) * 4 + 3] != 0) && (mPrint0High < iy) )
+                        if( ( imgData[(iy * targetWidth + ix) * 4 + 3] != 0) && (printHigh < iy) )
                         {
-                            mPrint0High = iy + 1;
+                            printHigh = iy + 1;
                             flg =true;
                             break;
                         }
@@ -2516,16 +2515,16 @@ namespace cocodori
                     if(flg) break;
                 }
 
-                if(targetHeight < mPrint0High )
+                if(targetHeight < printHigh )
                 {
-                    mPrint0High = targetHeight;
+                    printHigh = targetHeight;
                 }
 
-                Bitmap dest = new Bitmap(img.Width, mPrint0High, PixelFormat.Format1bppIndexed);
+                Bitmap dest = new Bitmap(img.Width, printHigh, PixelFormat.Format1bppIndexed);
                 BitmapData destData	= dest.LockBits(new Rectangle(Point.Empty, dest.Size),
                     ImageLockMode.ReadWrite, PixelFormat.Format1bppIndexed);
                 byte[] buff = new byte[(destData.Width + 7) / 8];
-                for (int iy=0; iy < mPrint0High; iy++)
+                for (int iy=0; iy < printHigh; iy++)
                 {
                     for (int ix=0; ix<destData.Width; ix++)
                     {
@@ -2775,7 +2774,7 @@ namespace cocodori
             this.userControlComboL21.Name = "userControlComboL21";
             this.userControlComboL21.Size = new System.Drawing.Size(186, 32);
             this.userControlComboL21.TabIndex = 4;
-            this.userControlComboL21.SelIndexChg += new cocodori.UserControlComboL2.SelectedIndexChangedHandler(this.userControlComboS1_SelIndexChg);
+            this.userControlComboL21.SelIndexChg += new cocodori.UserControlComboL2.SelectedIndexChangedHandler(this.userControlComboL21_SelIndexChg);
             // 
             // userControl23
             // 

@@ -408,7 +408,7 @@ namespace cocodori
         private static void CreateMediaList()
         {
             String text;
-            String[] test;
+            String[] fields;
             PRINT_MEDIA media;
 
             var stream = new MemoryStream(global::cocodori.Properties.Resources.Media);    //メディア設定情報ファイル
@@ -418,17 +418,17 @@ namespace cocodori
             while (sr.EndOfStream == false)
             {
                 text = sr.ReadLine();
-                test = text.Split(',');
+                fields = text.Split(',');
 
                 // media is a struct, so Add stores a copy and reusing the variable does not alter
                 // rows already added.
-                media.MediaType = test[0];
-                media.PrintEnergy = UInt32.Parse(test[1]);
-                media.Tempfactor = UInt32.Parse(test[2]);
-                media.PrintEnergy2 = UInt32.Parse(test[3]);
-                media.Tempfactor2 = UInt32.Parse(test[4]);
-                media.Roller = Byte.Parse(test[5]);
-                media.Preview = Byte.Parse(test[6]);
+                media.MediaType = fields[0];
+                media.PrintEnergy = UInt32.Parse(fields[1]);
+                media.Tempfactor = UInt32.Parse(fields[2]);
+                media.PrintEnergy2 = UInt32.Parse(fields[3]);
+                media.Tempfactor2 = UInt32.Parse(fields[4]);
+                media.Roller = Byte.Parse(fields[5]);
+                media.Preview = Byte.Parse(fields[6]);
 
                 MediaList.Add(media);
             }
