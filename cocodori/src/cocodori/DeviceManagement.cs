@@ -397,7 +397,7 @@ namespace cocodori
     {
       bool bRet = false;
 
-      bRet = PrintClass.Send_ModeResetReq(0);                                   //デバイスに「モードリセット」命令送信
+      bRet = PrintClass.Send_ModeResetReq((uint)PrintClass.MODE_RESET_REQ_MODE.NORMAL);  //デバイスに「モードリセット」命令送信
       // bInitialized simply records whether the mode reset request succeeded.
       bInitialized = bRet;
 
