@@ -565,7 +565,7 @@ namespace cocodori
                 // PAPER_REAL_WIDTH and HEADBLANK, the offsets of preview(), divided by the same
                 // rate, with 0.5 added to round to the nearest pixel.
                 pictureBox1.Location	= new Point((int)(pictureBox14.Left + ( PAPER_REAL_WIDTH / rate) + 0.5),
-                                                    (int)(pictureBox14.Top + ( (HEADBLANK) / rate) + 0.5));
+                                                    (int)(pictureBox14.Top + ( HEADBLANK / rate) + 0.5));
                 pictureBox1.Width		= (int)(form_debug.pictureBox1.Width / rate ) ;
                 pictureBox1.Height		= (int)(form_debug.pictureBox1.Height / rate) ;
 
